@@ -1,4 +1,3 @@
-using EAUpdater.Core.BO;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
