@@ -222,7 +222,6 @@ namespace EARevitUpdater
             // can be the update server's own address.
             var uriDefault = WebRequest.DefaultWebProxy.GetProxy(new Uri(urlToGetDefaultProxyFor));
             var defaultProxyAddress = uriDefault.AbsoluteUri;
-            CullProxyURI(userSettings);
             var defaultProxyPort = uriDefault.Port.ToString();
             if (!uriDefault.IsDefaultPort)
                 defaultProxyAddress = defaultProxyAddress.Replace(":" + defaultProxyPort, string.Empty);
@@ -233,6 +232,7 @@ namespace EARevitUpdater
                 userSettings.ProxyAddress = defaultProxyAddress;
                 userSettings.ProxyPort = defaultProxyPort;
             }
+            CullProxyURI(userSettings);
 
             //fragt Sie nach den User ProxyAddress ProxyPort Settings ob diese noch geändert werden soll 
             if(showDialog)
