@@ -150,7 +150,8 @@ namespace EA.Tests
                 m_LastAnswer = DateTime.Now;
                 Answered.Add(step.Item1 + "." + step.Item2);
                 step.Item3?.Invoke(form);
-                button.PerformClick();
+                // Clicked after this tick, so that a dialog the click opens does not stop the timer.
+                form.BeginInvoke(new Action(button.PerformClick));
                 return;
             }
         }

@@ -93,6 +93,20 @@ namespace EA.Tests
         }
 
         [Fact]
+        public void AProductTheServerDoesNotKnowEndsInTheFailureDialogWithTheLog()
+        {
+            StandIns.Reset();
+            ZipFile.ExtractToDirectory(Path.Combine(StandIns.Packages, "EA2018_01_00_0000.zip"), StandIns.Root);
+            using (var clicker = new DialogClicker("UpdaterStart.cmdOk", "frmProgress.cmdViewLogFile", "MultilineMessageBox.cmdOk", "frmProgress.cmdNext"))
+            {
+                new earuMain(1033).InitializeSynchron("MibeRio", "Standard", "EA1999", AppDomain.CurrentDomain, "2018");
+                Assert.Equal(new[] { "UpdaterStart.cmdOk", "frmProgress.cmdViewLogFile", "MultilineMessageBox.cmdOk", "frmProgress.cmdNext" }, clicker.Answered);
+            }
+            Assert.Contains("The server does not know about this entire product line", FileHelper.GetEALogText());
+            Assert.False(Directory.Exists(StandIns.ClientArea));
+        }
+
+        [Fact]
         public void CancelSkipsTheUpdate()
         {
             StandIns.Reset();
