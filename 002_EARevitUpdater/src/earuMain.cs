@@ -226,6 +226,7 @@ namespace EARevitUpdater
                 m_PackageUpdateDomainName = start.PackageUpdateServerWWWAddresse;
                 m_Status = start.Status;
                 m_InstallEAA = start.InstallEAA;
+                start.Dispose();
                 return (result == DialogResult.OK);
             }
             catch (Exception ex)
