@@ -184,7 +184,6 @@ namespace EA.Tests
 
         public string RunHost(string[] hostArguments, string[] dialogSteps, out string[] answered)
         {
-            WebRequest.DefaultWebProxy = new WebProxy(Environment.GetEnvironmentVariable("http_proxy"));
             using (var clicker = new DialogClicker(dialogSteps))
             {
                 string output = Capture.Output(() => RevitHost.Program.Main(hostArguments));
