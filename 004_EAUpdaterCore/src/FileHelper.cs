@@ -58,7 +58,7 @@ namespace EAUpdater.Core
         #region Skallierung
         public static Size GetScaleSize(Size oldSize, SizeF autoScaleDimensions)
         {
-            oldSize = new System.Drawing.Size(oldSize.Width * (int)autoScaleDimensions.Width, oldSize.Height * (int)autoScaleDimensions.Height);
+            oldSize = new System.Drawing.Size((int)(oldSize.Width * autoScaleDimensions.Width), (int)(oldSize.Height * autoScaleDimensions.Height));
             return oldSize;
         }
         #endregion
@@ -156,7 +156,7 @@ namespace EAUpdater.Core
         public static string GetEALogFileFullName()
         {
             var path = GetLogPathFullName();
-            var uniqueFileName = string.Format("EA_{0}{1}{2}.log", System.DateTime.Now.Year.ToString(), System.DateTime.Now.Month.ToString(), System.DateTime.Now.Day.ToString());
+            var uniqueFileName = string.Format("EA_{0}{1}{2}.log", System.DateTime.Now.Year.ToString(), System.DateTime.Now.Month.ToString("00"), System.DateTime.Now.Day.ToString("00"));
             var countedPath = Path.Combine(path, uniqueFileName);
             return countedPath;
         }
@@ -239,7 +239,15 @@ namespace EAUpdater.Core
             {
                 if (streamWriter != null)
                 {
-                    streamWriter.Close();
+                    // Close flushes what the failed write left in the buffer, and so fails the same
+                    // way; the log entry is lost then, but the caller goes on.
+                    try
+                    {
+                        streamWriter.Close();
+                    }
+                    catch (Exception)
+                    {
+                    }
                 }
             }
         }

@@ -250,6 +250,10 @@ namespace EAUpdater.Core
             if (File.Exists(fileName))
             {
                 oldSetting = ReadXML(fileName, out error);
+                if (!string.IsNullOrEmpty(error))
+                {
+                    oldSetting = null;
+                }
                 if (!RemoveReadOnly(fileName, out error))
                 {
                     return false;
@@ -280,14 +284,18 @@ namespace EAUpdater.Core
                 success = false;
             }
 
-            var newSetting = ReadXML(fileName, out error);
-            if (!string.IsNullOrEmpty(error))
+            string readError;
+            ReadXML(fileName, out readError);
+            if (!string.IsNullOrEmpty(readError))
             {
-                return false;
-            }
-            if (newSetting == null && oldSetting != null)
-            {
-                oldSetting.WriteXML(fileName, out error);
+                if (success)
+                {
+                    error = readError;
+                }
+                if (oldSetting != null)
+                {
+                    oldSetting.WriteXML(fileName, out readError);
+                }
                 return false;
             }
             return success;
@@ -355,7 +363,8 @@ namespace EAUpdater.Core
             var proxy = new WebProxy();
             if (!string.IsNullOrEmpty(ProxyAddress))
             {
-                proxy.Address = new Uri(this.ProxyAddress + ":" + this.ProxyPort);
+                // An address without a scheme, such as "proxy.example", is taken as http.
+                proxy.Address = new Uri((this.ProxyAddress.Contains(Uri.SchemeDelimiter) ? "" : Uri.UriSchemeHttp + Uri.SchemeDelimiter) + this.ProxyAddress + ":" + this.ProxyPort);
             }
             else
             {

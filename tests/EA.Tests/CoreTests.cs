@@ -95,6 +95,8 @@ namespace EA.Tests
             var proxy = (WebProxy)read.GetProxyFromUserSettings();
             Assert.Equal(new Uri("http://proxy.example:3128"), proxy.Address);
             Assert.Equal("user", ((NetworkCredential)proxy.Credentials).UserName);
+            var withoutScheme = new earuOEMUserSettingsXml { ProxyAddress = "proxy.example", Port = 3128 };
+            Assert.Equal(new Uri("http://proxy.example:3128"), ((WebProxy)withoutScheme.GetProxyFromUserSettings()).Address);
 
             read.SavePassword = false;
             read.WriteXML(StandIns.ProxyFile, out error);
@@ -121,6 +123,7 @@ namespace EA.Tests
                 dialog.AreaInfo.InfoAreaUpdate("header", "comment", "no such image");
                 Assert.Null(dialog.AreaInfo.PanelAreaImage.BackgroundImage);
             }
+            Assert.Equal(new Size(125, 80), FileHelper.GetScaleSize(new Size(100, 100), new SizeF(1.25F, 0.8F)));
         }
     }
 }
