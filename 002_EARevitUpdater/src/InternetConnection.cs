@@ -237,19 +237,21 @@ namespace EARevitUpdater
             //fragt Sie nach den User ProxyAddress ProxyPort Settings ob diese noch geändert werden soll 
             if(showDialog)
             {
-                var dlg = new frmSaveProxySettings(userSettings, error);
-                dlg.DefaultAddress = defaultProxyAddress;
-                int port;
-                if (int.TryParse(defaultProxyPort, out port))
-                    dlg.DefaultPort = port;
-                if (dlg.ShowDialog() == DialogResult.OK) 
+                using (var dlg = new frmSaveProxySettings(userSettings, error))
                 {
-                    CullProxyURI(userSettings);
-                    userSettings.WriteXML(error, out error);
-                    return true;
+                    dlg.DefaultAddress = defaultProxyAddress;
+                    int port;
+                    if (int.TryParse(defaultProxyPort, out port))
+                        dlg.DefaultPort = port;
+                    if (dlg.ShowDialog() == DialogResult.OK) 
+                    {
+                        CullProxyURI(userSettings);
+                        userSettings.WriteXML(error, out error);
+                        return true;
+                    }
+                    else
+                        return false;
                 }
-                else
-                    return false;
             }
             return true;
         }

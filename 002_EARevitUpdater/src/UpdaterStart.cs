@@ -83,14 +83,15 @@ namespace EARevitUpdater
                 ddlServerToUpdatePackeges.Items.Add(EA_FLETEST);
                 ddlServerToUpdatePackeges.Items.Add(EA_NEWTEST);
                 ddlServerToUpdatePackeges.Items.Add(EA_SRCTEST);
+                int ix = 0;
                 if (m_OEMXml != null)
                 {
-                    int ix = ddlServerToUpdatePackeges.Items.IndexOf(m_OEMXml.EASERVERURL);
+                    ix = Math.Max(ddlServerToUpdatePackeges.Items.IndexOf(m_OEMXml.EASERVERURL), 0);
                 }
-                // Index 0 is always selected, and the handler is locked, so the value shown in the
-                // list and PackageUpdateServerWWWAddresse (taken from EASERVERURL in the
-                // constructor) can differ until the user picks an entry.
-                ddlServerToUpdatePackeges.SelectedIndex = 0;
+                // The stored server is selected, or the first one when it is not in the list; the
+                // handler is locked, so PackageUpdateServerWWWAddresse keeps EASERVERURL from the
+                // constructor until the user picks an entry.
+                ddlServerToUpdatePackeges.SelectedIndex = ix;
 
             }
             finally

@@ -115,17 +115,16 @@ namespace EARevitUpdater
                 success = false;
             }
 
-            // The written file is read back to check it. A read error here replaces any write
-            // error in the error text. If the new file cannot be loaded but the earlier copy
-            // could, the earlier copy is written again and the result of that write is returned.
-            earlOEMXml tempOEM1 = earlOEMXml.ReadXML(fileName, out error);
-            if (!string.IsNullOrEmpty(error))
+            // The written file is read back to check it. If it cannot be loaded, the earlier copy,
+            // when there was one that could, is written again and false is returned with the
+            // write error, or else the read error; a write error alone is kept as it is.
+            string readError;
+            earlOEMXml tempOEM1 = earlOEMXml.ReadXML(fileName, out readError);
+            if (tempOEM1 == null)
             {
+                if (success) error = readError;
+                if (tempOEM != null) tempOEM.WriteXML(fileName, out readError);
                 return false;
-            }
-            if ((tempOEM1 == null) && (tempOEM != null))
-            {
-                success = tempOEM.WriteXML(fileName, out error);
             }
 
             return success;

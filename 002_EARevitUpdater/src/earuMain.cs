@@ -664,11 +664,11 @@ namespace EARevitUpdater
                     {
                         if (fileSizeEAA != 0)
                         {
-                            DownloadFile(totalFileSize, 0, fileSizeEAA, uploadedFullNameEAA);
+                            success = DownloadFile(totalFileSize, 0, fileSizeEAA, uploadedFullNameEAA);
                         }
                         // EAA
                     }
-                    success = DownloadFile(totalFileSize, fileSizeEAA, binFileSize, uploadedFullName);
+                    success = DownloadFile(totalFileSize, fileSizeEAA, binFileSize, uploadedFullName) && success;
                     if (success)
                     {
                         WaitProgress(100, string.Format(
@@ -753,7 +753,7 @@ namespace EARevitUpdater
             UpdateWorker.GetCommands().WriteLog(string.Format("earuMain.DownloadFile started"));
 
 
-            string path = Path.GetTempFileName() + ".zip";
+            string path = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".zip");
             try
             {
                 int progressValue;

@@ -134,8 +134,10 @@ namespace EARevitUpdater
             earuOEMSettingsXml earuoemSettingsXml = null;
             if (File.Exists(fileName))
             {
-                // The error from this read is overwritten by RemoveReadOnly's result below.
+                // Only a file that reads cleanly is kept to be written back; the error from this
+                // read is overwritten by RemoveReadOnly's result below.
                 earuoemSettingsXml = ReadXML(fileName, out error);
+                if (!string.IsNullOrEmpty(error)) earuoemSettingsXml = null;
                 if (!RemoveReadOnly(fileName, out error)) return false;
             }
 
@@ -163,13 +165,16 @@ namespace EARevitUpdater
                 error = ex.Message;
                 result = false;
             }
-            // This replaces any error from the write. If the file does not read back cleanly, the
-            // method returns false even when the write itself succeeded.
-            var xmlOEMSettingsXml = ReadXML(fileName, out error);
-            if (!string.IsNullOrEmpty(error)) return false;
-            if (xmlOEMSettingsXml == null && earuoemSettingsXml != null)
-                result = earuoemSettingsXml.WriteXML(fileName, out error);
-            return result;
+            // If the file does not read back cleanly, the earlier file is written again and the
+            // method returns false with the write error, or else the read error, even when the
+            // write itself succeeded.
+            string readError;
+            ReadXML(fileName, out readError);
+            if (string.IsNullOrEmpty(readError)) return result;
+            if (result) error = readError;
+            if (earuoemSettingsXml != null)
+                earuoemSettingsXml.WriteXML(fileName, out readError);
+            return false;
         }
 
         /// <summary>

@@ -64,13 +64,6 @@ namespace EARevitUpdater
                 m_PortIsInvalid = value;
                 RaisePropertyChanged("PortIsInvalid");
                 RaisePropertyChanged("FinishEnabled");
-                // A true value stays only while the two events above are raised. After that the
-                // field goes back to false, so later reads of PortIsInvalid and FinishEnabled see
-                // false.
-                if (value == true)
-                {
-                    m_PortIsInvalid = false;
-                }
             }
         }
 

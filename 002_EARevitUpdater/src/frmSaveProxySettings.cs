@@ -127,14 +127,15 @@ namespace EARevitUpdater
         }
         /// <summary>
         /// An empty port is accepted so the proxy can be left unset. Text that does not parse gives
-        /// 0 from TryParse and is rejected like zero or a negative number, for example "abc" or
-        /// "-5". Cancelling keeps focus in the box until the value is fixed.
+        /// 0 from TryParse and is rejected like zero, a negative number or a number above the
+        /// highest TCP port, for example "abc", "-5" or "123456". Cancelling keeps focus in the box
+        /// until the value is fixed.
         /// </summary>
         private void txtProxyPort_Validating(object sender, CancelEventArgs e)
         {
             int iPort;
             int.TryParse(txtProxyPort.Text, out iPort);
-            if ((iPort > 0) || string.IsNullOrEmpty(txtProxyPort.Text))
+            if ((iPort > 0 && iPort <= System.Net.IPEndPoint.MaxPort) || string.IsNullOrEmpty(txtProxyPort.Text))
             {
                 InititializeBindig(txtProxyPort.DataBindings);
                 portErrorProvider.SetError(txtProxyPort, "");

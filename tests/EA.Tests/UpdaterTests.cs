@@ -107,6 +107,25 @@ namespace EA.Tests
         }
 
         [Fact]
+        public void ADamagedAddOnPackageFailsTheUpdate()
+        {
+            StandIns.Reset();
+            File.WriteAllText(StandIns.OEMFile, File.ReadAllText(StandIns.OEMFile).Replace("<INSTALLEAA>false", "<INSTALLEAA>true"));
+            string addOn = Path.Combine(StandIns.Packages, "EAA2018_01_00_0000.zip");
+            File.WriteAllText(addOn, "not a zip");
+            try
+            {
+                Assert.Equal(new[] { "UpdaterStart.cmdOk", "frmProgress.cmdViewLogFile", "MultilineMessageBox.cmdOk", "frmProgress.cmdNext" },
+                    Update(new DialogClicker("UpdaterStart.cmdOk", "frmProgress.cmdViewLogFile", "MultilineMessageBox.cmdOk", "frmProgress.cmdNext")));
+            }
+            finally
+            {
+                File.Delete(addOn);
+            }
+            Assert.False(Directory.Exists(StandIns.ClientArea));
+        }
+
+        [Fact]
         public void CancelSkipsTheUpdate()
         {
             StandIns.Reset();
@@ -126,6 +145,13 @@ namespace EA.Tests
                 Assert.Equal(DialogResult.OK, dialog.ShowDialog());
             }
             Assert.Equal("Developer", dialog.Status);
+            Assert.True(earlOEMXml.ReadXML(StandIns.OEMFile, out error).ALSOUSEDEVELOPMENTPACKAGES);
+
+            // A value the file cannot hold: the write fails and the earlier file is written again.
+            var unreadable = earlOEMXml.ReadXML(StandIns.OEMFile, out error);
+            unreadable.OEMBUTTONNAME = "MibeRio\u0001";
+            Assert.False(unreadable.WriteXML(StandIns.OEMFile, out error));
+            Assert.NotEmpty(error);
             Assert.True(earlOEMXml.ReadXML(StandIns.OEMFile, out error).ALSOUSEDEVELOPMENTPACKAGES);
         }
 
