@@ -886,8 +886,12 @@ namespace EARevitLoader
             if (File.Exists(fileName))
             {
                 // The existing contents are read before overwriting so they can be written back if
-                // the new file cannot be read.
+                // the new file cannot be read; contents that do not read cleanly are not kept.
                 prevObject = ReadXML(fileName, out error);
+                if (!string.IsNullOrEmpty(error))
+                {
+                    prevObject = null;
+                }
                 // A read-only file would make the StreamWriter below throw, so the attribute is
                 // cleared first.
                 if (RemoveReadOnly(fileName, out error) == false)
@@ -924,16 +928,23 @@ namespace EARevitLoader
             }
 
             //Second operation could be an error when 2 process writes to same file..
-            earuOEMSettingsXml ouputObject = ReadXML(fileName, out error);
-            if (!string.IsNullOrEmpty(error))
-                return false;
+            string readError;
+            ReadXML(fileName, out readError);
+            if (string.IsNullOrEmpty(readError))
+                return returnValue;
 
-            if (ouputObject == null && prevObject != null)
+            // The new file does not read back: the write error, or else the read error, is given,
+            // and the previous settings are written again.
+            if (returnValue)
             {
-                returnValue = prevObject.WriteXML(fileName, out error);
+                error = readError;
+            }
+            if (prevObject != null)
+            {
+                prevObject.WriteXML(fileName, out readError);
             }
 
-            return returnValue;
+            return false;
         }
 
         /// <summary>
