@@ -141,8 +141,7 @@ namespace EAUpdater.Core
             Icon appIcon = SystemIcons.Application;
             try
             {
-                System.Resources.ResourceManager bm = Core.Properties.Resources.ResourceManager;
-                Icon defaultIcon = (Icon)bm.GetObject("Elevatorarchitect");
+                Icon defaultIcon = (Icon)Core.Properties.Resources.ResourceManager.GetObject("Elevatorarchitect");
                 if (defaultIcon != null)
                 {
                     return defaultIcon;

@@ -58,12 +58,11 @@ namespace EAUpdater.Core
         #region Skallierung
         public static Size GetScaleSize(Size oldSize, SizeF autoScaleDimensions)
         {
-            oldSize = new System.Drawing.Size((int)(oldSize.Width * autoScaleDimensions.Width), (int)(oldSize.Height * autoScaleDimensions.Height));
-            return oldSize;
+            return new System.Drawing.Size((int)(oldSize.Width * autoScaleDimensions.Width), (int)(oldSize.Height * autoScaleDimensions.Height));
         }
         #endregion
 
-        #region VallidPath
+        #region ValidPath
         public static bool IsPathValid (string path)
         {
             try

@@ -85,7 +85,7 @@ namespace EAUpdater.Core
             this.Controls.Add(this.panelInfoArea);
             this.Name = "earuAreaInfo";
             this.Size = new System.Drawing.Size(746, 61);
-            this.Load += new System.EventHandler(this.xtwcAreaInfo_Load);
+            this.Load += new System.EventHandler(this.earuAreaInfo_Load);
             this.panelInfoArea.ResumeLayout(false);
             this.ResumeLayout(false);
 

@@ -105,13 +105,7 @@ namespace EAUpdater.Core
             {
                 // GetObject returns null for an unknown name. A resource that is not an Image
                 // makes the cast throw, and the catch turns that into null as well.
-                Image image = (Image)Core.Properties.Resources.ResourceManager.GetObject(imageName);
-                if (image != null)
-                {
-                    return image;
-                }
-
-                return null;
+                return (Image)Core.Properties.Resources.ResourceManager.GetObject(imageName);
             }
             catch
             {
@@ -124,8 +118,8 @@ namespace EAUpdater.Core
         /// </summary>
         /// <param name="sender">イベントの発生元</param>
         /// <param name="e">イベント引数</param>
-        private void xtwcAreaInfo_Load(object sender, EventArgs e)
+        private void earuAreaInfo_Load(object sender, EventArgs e)
         {
-        } // xtwcAreaInfo_Load メソッド
+        } // earuAreaInfo_Load メソッド
     }
 }

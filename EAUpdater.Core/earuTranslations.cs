@@ -50,8 +50,7 @@ namespace EAUpdater.Core
         {
             get
             {
-                bool flag = this.m_DialogLcid == 0;
-                if (flag)
+                if (this.m_DialogLcid == 0)
                 {
                     // The resolved value is stored so that user settings and culture are consulted
                     // only once per reset to 0. GetCurrentLcid returns at least 1033 when both
@@ -83,76 +82,66 @@ namespace EAUpdater.Core
         /// </summary>
         public string GetMessage(string messageGuid, int lcid, string defaultMessage)
         {
-            bool flag = string.IsNullOrEmpty(messageGuid);
-            if (flag)
+            if (string.IsNullOrEmpty(messageGuid))
             {
                 // An empty key is mapped to the "-1" sentinel so that it skips the table lookup
                 // below. A caller passing the literal string "-1" gets the same behaviour: the
                 // default text, never a table entry.
                 messageGuid = "-1";
             }
-            bool flag2 = defaultMessage == null;
-            if (flag2)
+            if (defaultMessage == null)
             {
                 // Normalised here so every return path below yields a non-null string, and so the
                 // lookup branches can return defaultMessage directly.
                 defaultMessage = "";
             }
-            // The block contains no arithmetic, so overflow checking has no effect on this
-            // method's result.
-            checked
+            string result;
+            if (messageGuid == "-1")
             {
-                string result;
-                if (messageGuid == "-1")
+                // Both branches produce the same value, because defaultMessage is already
+                // non-null at this point. Example: key "" with default "Retry" returns
+                // "Retry"; key "" with default null returns "".
+                if (string.IsNullOrEmpty(defaultMessage))
                 {
-                    // Both branches produce the same value, because defaultMessage is already
-                    // non-null at this point. Example: key "" with default "Retry" returns
-                    // "Retry"; key "" with default null returns "".
-                    bool flag3 = string.IsNullOrEmpty(defaultMessage);
-                    if (flag3)
-                    {
-                        result = "";
-                    }
-                    else
-                    {
-                        result = defaultMessage;
-                    }
+                    result = "";
                 }
                 else
                 {
-                    // An lcid without a table, for example a culture whose identifier is not one
-                    // of the nine filled here, falls back to the default text instead of throwing
-                    // KeyNotFoundException.
-                    bool flag4 = !this.m_CachedCultureUITranslations.ContainsKey(lcid);
-                    if (flag4)
+                    result = defaultMessage;
+                }
+            }
+            else
+            {
+                // An lcid without a table, for example a culture whose identifier is not one
+                // of the nine filled here, falls back to the default text instead of throwing
+                // KeyNotFoundException.
+                if (!this.m_CachedCultureUITranslations.ContainsKey(lcid))
+                {
+                    result = defaultMessage;
+                }
+                else
+                {
+                    Dictionary<string, string> dictionary = this.m_CachedCultureUITranslations[lcid];
+                    // Tables do not all hold the same keys. Any key left out of a language's
+                    // table reaches this branch and shows the caller's default text for that
+                    // language.
+                    if (dictionary.ContainsKey(messageGuid))
                     {
-                        result = defaultMessage;
+                        // Some entries are composite format strings with {0}, {1} and {2}
+                        // placeholders, for example the download progress text "Downloading
+                        // ({0} MB of {1} MB, {2}% complete)". This method returns them
+                        // unformatted. Every translation of such a key must keep the same
+                        // placeholder indices, or formatting with the caller's arguments will
+                        // throw or leave values out.
+                        result = dictionary[messageGuid];
                     }
                     else
                     {
-                        Dictionary<string, string> dictionary = this.m_CachedCultureUITranslations[lcid];
-                        // Tables do not all hold the same keys. Any key left out of a language's
-                        // table reaches this branch and shows the caller's default text for that
-                        // language.
-                        bool flag5 = dictionary.ContainsKey(messageGuid);
-                        if (flag5)
-                        {
-                            // Some entries are composite format strings with {0}, {1} and {2}
-                            // placeholders, for example the download progress text "Downloading
-                            // ({0} MB of {1} MB, {2}% complete)". This method returns them
-                            // unformatted. Every translation of such a key must keep the same
-                            // placeholder indices, or formatting with the caller's arguments will
-                            // throw or leave values out.
-                            result = dictionary[messageGuid];
-                        }
-                        else
-                        {
-                            result = defaultMessage;
-                        }
+                        result = defaultMessage;
                     }
                 }
-                return result;
             }
+            return result;
         }
         /// <summary>
         /// Runs once from the constructor. Each call builds one language table and adds it under
@@ -677,8 +666,7 @@ namespace EAUpdater.Core
         /// </summary>
         public static earuTranslations GetTranslations()
         {
-            bool flag = earuTranslations.m_Translations == null;
-            if (flag)
+            if (earuTranslations.m_Translations == null)
             {
                 earuTranslations.m_Translations = new earuTranslations();
             }
@@ -693,41 +681,33 @@ namespace EAUpdater.Core
         /// </summary>
         public int GetCurrentLcid()
         {
-            checked
+            try
             {
-                int result;
-                try
+                int currentLcid = earuUserSettings.GetCurrentLcid();
+                // Zero or a negative value from the settings is treated as "no saved choice",
+                // and detection moves on to the culture.
+                if (currentLcid > 0)
                 {
-                    int currentLcid = earuUserSettings.GetCurrentLcid();
-                    // Zero or a negative value from the settings is treated as "no saved choice",
-                    // and detection moves on to the culture.
-                    bool flag = currentLcid > 0;
-                    if (flag)
-                    {
-                        result = currentLcid;
-                        return result;
-                    }
+                    return currentLcid;
                 }
-                catch
-                {
-                }
-                try
-                {
-                    // This reads CurrentCulture, the formatting culture, not CurrentUICulture. A
-                    // user whose display language differs from their regional format gets texts in
-                    // the language of the regional format. A culture with no table, such as a
-                    // regional variant not listed here, leads to default texts instead of falling
-                    // back to its parent language.
-                    result = CultureInfo.CurrentCulture.LCID;
-                    return result;
-                }
-                catch
-                {
-                }
-                // Last fallback, matching the value the constructor assigns.
-                result = 1033;
-                return result;
             }
+            catch
+            {
+            }
+            try
+            {
+                // This reads CurrentCulture, the formatting culture, not CurrentUICulture. A
+                // user whose display language differs from their regional format gets texts in
+                // the language of the regional format. A culture with no table, such as a
+                // regional variant not listed here, leads to default texts instead of falling
+                // back to its parent language.
+                return CultureInfo.CurrentCulture.LCID;
+            }
+            catch
+            {
+            }
+            // Last fallback, matching the value the constructor assigns.
+            return 1033;
         }
     }
 }
