@@ -42,7 +42,7 @@ namespace EARevitUpdater
         /// Starts as offline and changes only when InternetGetConnectedState() runs. The 403/407
         /// proxy check below tests this value.
         /// </summary>
-        private static uint m_Connection = (uint)(INTERNET_CONNECTION.INTERNET_CONNECTION_OFFLINE);
+        private static uint m_Connection = (uint)INTERNET_CONNECTION.INTERNET_CONNECTION_OFFLINE;
 
         [DllImport("wininet.dll")]
         public extern static bool InternetGetConnectedState(ref uint connected, uint reserved);
@@ -129,7 +129,7 @@ namespace EARevitUpdater
 
                 UpdateWorker.GetCommands().WriteLog(string.Format("InternetConnection.IsConnectionSuccess: Error checking '{0}': {1}",
                                 url, error), false);
-                var requestNotImplemented = false;
+                var retryWithProxy = false;
                 // Only these statuses lead to a proxy retry. Timeouts and other failures return
                 // false directly.
                 switch (ex.Status)
@@ -138,14 +138,14 @@ namespace EARevitUpdater
                     case WebExceptionStatus.NameResolutionFailure:
                     case WebExceptionStatus.ConnectFailure:
                     case WebExceptionStatus.RequestProhibitedByProxy:
-                        requestNotImplemented = true;
+                        retryWithProxy = true;
                         break;
                     default:
                         break;
                 }
 
                 //für Fehler-Code 403/407 und Internet-Einstellungen == INTERNET_CONNECTION.INTERNET_CONNECTION_PROXY werden die Proxy-Einstellungen abgefragt
-                if (requestNotImplemented || ((error.Contains("403") || error.Contains("407")) && (m_Connection & (uint)INTERNET_CONNECTION.INTERNET_CONNECTION_PROXY) != 0)) //bsp(403):"Der Remoteserver gab einen Fehler zurück: (403), Proxy-verboten"
+                if (retryWithProxy || ((error.Contains("403") || error.Contains("407")) && (m_Connection & (uint)INTERNET_CONNECTION.INTERNET_CONNECTION_PROXY) != 0)) //bsp(403):"Der Remoteserver gab einen Fehler zurück: (403), Proxy-verboten"
                 {
                     earuOEMUserSettingsXml userSettings = null;
                     if (showProxyDialogOnFail && ConfigureProxy(url, OEMkey, out userSettings, false))
@@ -215,8 +215,8 @@ namespace EARevitUpdater
         /// </summary>
         public static bool ConfigureProxy(string urlToGetDefaultProxyFor, string OEMkey, out earuOEMUserSettingsXml userSettings, bool showDialog)
         {
-            string error;
-            userSettings = earuOEMUserSettingsXml.InitializeOEMSettingsXML(OEMkey, out error);
+            string settingsFullFileName;
+            userSettings = earuOEMUserSettingsXml.InitializeOEMSettingsXML(OEMkey, out settingsFullFileName);
 
             // GetProxy returns the target URL itself when no proxy applies, so the default address
             // can be the update server's own address.
@@ -237,7 +237,7 @@ namespace EARevitUpdater
             //fragt Sie nach den User ProxyAddress ProxyPort Settings ob diese noch geändert werden soll 
             if(showDialog)
             {
-                using (var dlg = new frmSaveProxySettings(userSettings, error))
+                using (var dlg = new frmSaveProxySettings(userSettings, settingsFullFileName))
                 {
                     dlg.DefaultAddress = defaultProxyAddress;
                     int port;
@@ -246,7 +246,8 @@ namespace EARevitUpdater
                     if (dlg.ShowDialog() == DialogResult.OK) 
                     {
                         CullProxyURI(userSettings);
-                        userSettings.WriteXML(error, out error);
+                        string error;
+                        userSettings.WriteXML(settingsFullFileName, out error);
                         return true;
                     }
                     else

@@ -12,12 +12,12 @@ namespace EARevitUpdater
     public class UpdateWorker
     {
         private static UpdateWorker m_Commands;
-        private string m_SofwareUpdateServerDomainName;
+        private string m_SoftwareUpdateServerDomainName;
 
         private UpdateWorker()
         {
             UpdateManager = new UpdateManager();
-            SofwareUpdateServerDomainName = UpdaterStart.EA_PRODUCTION;
+            SoftwareUpdateServerDomainName = UpdaterStart.EA_PRODUCTION;
         }
 
         public static UpdateWorker GetCommands()
@@ -36,12 +36,12 @@ namespace EARevitUpdater
         /// <summary>
         /// Setting the server's name points the update client at that server.
         /// </summary>
-        public string SofwareUpdateServerDomainName
+        public string SoftwareUpdateServerDomainName
         {
-            get { return m_SofwareUpdateServerDomainName; }
+            get { return m_SoftwareUpdateServerDomainName; }
             set
             {
-                m_SofwareUpdateServerDomainName = value;
+                m_SoftwareUpdateServerDomainName = value;
                 UpdateManager.Url = string.Format("http://{0}/UpdateManager.asmx", value);
             }
         }

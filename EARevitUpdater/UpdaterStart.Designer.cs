@@ -29,9 +29,9 @@ namespace EARevitUpdater
             this.lblOemKey = new System.Windows.Forms.Label();
             this.chkAlsoEAA = new System.Windows.Forms.CheckBox();
             this.lblSelectPackageUpdateServer = new System.Windows.Forms.Label();
-            this.ddlServerToUpdatePackeges = new System.Windows.Forms.ComboBox();
+            this.ddlServerToUpdatePackages = new System.Windows.Forms.ComboBox();
             this.chkAlsoUsedDevelopmentPackages = new System.Windows.Forms.CheckBox();
-            this.cmdShowClentDirectory = new System.Windows.Forms.Button();
+            this.cmdShowClientDirectory = new System.Windows.Forms.Button();
             this.cmdCleanClient = new System.Windows.Forms.Button();
             this.lblSelectServer = new System.Windows.Forms.Label();
             this.ddlServerSelect = new System.Windows.Forms.ComboBox();
@@ -96,9 +96,9 @@ namespace EARevitUpdater
             this.pnlControl.Controls.Add(this.lblOemKey);
             this.pnlControl.Controls.Add(this.chkAlsoEAA);
             this.pnlControl.Controls.Add(this.lblSelectPackageUpdateServer);
-            this.pnlControl.Controls.Add(this.ddlServerToUpdatePackeges);
+            this.pnlControl.Controls.Add(this.ddlServerToUpdatePackages);
             this.pnlControl.Controls.Add(this.chkAlsoUsedDevelopmentPackages);
-            this.pnlControl.Controls.Add(this.cmdShowClentDirectory);
+            this.pnlControl.Controls.Add(this.cmdShowClientDirectory);
             this.pnlControl.Controls.Add(this.cmdCleanClient);
             this.pnlControl.Controls.Add(this.lblSelectServer);
             this.pnlControl.Controls.Add(this.ddlServerSelect);
@@ -140,14 +140,14 @@ namespace EARevitUpdater
             this.lblSelectPackageUpdateServer.TabIndex = 7;
             this.lblSelectPackageUpdateServer.Text = "Select Server to update packages";
             // 
-            // ddlServerToUpdatePackeges
+            // ddlServerToUpdatePackages
             // 
-            this.ddlServerToUpdatePackeges.FormattingEnabled = true;
-            this.ddlServerToUpdatePackeges.Location = new System.Drawing.Point(54, 139);
-            this.ddlServerToUpdatePackeges.Name = "ddlServerToUpdatePackeges";
-            this.ddlServerToUpdatePackeges.Size = new System.Drawing.Size(469, 21);
-            this.ddlServerToUpdatePackeges.TabIndex = 6;
-            this.ddlServerToUpdatePackeges.SelectedIndexChanged += new System.EventHandler(this.ddlServerToUpdatePackeges_SelectedIndexChanged);
+            this.ddlServerToUpdatePackages.FormattingEnabled = true;
+            this.ddlServerToUpdatePackages.Location = new System.Drawing.Point(54, 139);
+            this.ddlServerToUpdatePackages.Name = "ddlServerToUpdatePackages";
+            this.ddlServerToUpdatePackages.Size = new System.Drawing.Size(469, 21);
+            this.ddlServerToUpdatePackages.TabIndex = 6;
+            this.ddlServerToUpdatePackages.SelectedIndexChanged += new System.EventHandler(this.ddlServerToUpdatePackages_SelectedIndexChanged);
             // 
             // chkAlsoUsedDevelopmentPackages
             // 
@@ -159,16 +159,16 @@ namespace EARevitUpdater
             this.chkAlsoUsedDevelopmentPackages.Text = "Also used Development Packages";
             this.chkAlsoUsedDevelopmentPackages.UseVisualStyleBackColor = true;
             // 
-            // cmdShowClentDirectory
+            // cmdShowClientDirectory
             // 
-            this.cmdShowClentDirectory.ForeColor = System.Drawing.Color.Black;
-            this.cmdShowClentDirectory.Location = new System.Drawing.Point(52, 91);
-            this.cmdShowClentDirectory.Name = "cmdShowClentDirectory";
-            this.cmdShowClentDirectory.Size = new System.Drawing.Size(231, 23);
-            this.cmdShowClentDirectory.TabIndex = 3;
-            this.cmdShowClentDirectory.Text = "cmdShowClentDirectory";
-            this.cmdShowClentDirectory.UseVisualStyleBackColor = true;
-            this.cmdShowClentDirectory.Click += new System.EventHandler(this.cmdShowClentDirectory_Click);
+            this.cmdShowClientDirectory.ForeColor = System.Drawing.Color.Black;
+            this.cmdShowClientDirectory.Location = new System.Drawing.Point(52, 91);
+            this.cmdShowClientDirectory.Name = "cmdShowClientDirectory";
+            this.cmdShowClientDirectory.Size = new System.Drawing.Size(231, 23);
+            this.cmdShowClientDirectory.TabIndex = 3;
+            this.cmdShowClientDirectory.Text = "cmdShowClientDirectory";
+            this.cmdShowClientDirectory.UseVisualStyleBackColor = true;
+            this.cmdShowClientDirectory.Click += new System.EventHandler(this.cmdShowClientDirectory_Click);
             // 
             // cmdCleanClient
             // 
@@ -271,11 +271,11 @@ namespace EARevitUpdater
         private System.Windows.Forms.Button cmdCancel;
         private System.Windows.Forms.Button cmdOk;
         private System.Windows.Forms.Panel pnlCommand;
-        private System.Windows.Forms.Button cmdShowClentDirectory;
+        private System.Windows.Forms.Button cmdShowClientDirectory;
         private System.Windows.Forms.Button cmdCleanClient;
         private System.Windows.Forms.CheckBox chkAlsoUsedDevelopmentPackages;
         private System.Windows.Forms.Label lblSelectPackageUpdateServer;
-        private System.Windows.Forms.ComboBox ddlServerToUpdatePackeges;
+        private System.Windows.Forms.ComboBox ddlServerToUpdatePackages;
         private System.Windows.Forms.CheckBox chkAlsoEAA;
         private System.Windows.Forms.Label lblOemKey;
     }

@@ -77,26 +77,26 @@ namespace EARevitUpdater
             {
                 m_EventLocked = true;
                 //Server laden
-                ddlServerToUpdatePackeges.BeginUpdate();
-                ddlServerToUpdatePackeges.Items.Clear();
-                ddlServerToUpdatePackeges.Items.Add(EA_NEWPRODUCTION);
-                ddlServerToUpdatePackeges.Items.Add(EA_FLETEST);
-                ddlServerToUpdatePackeges.Items.Add(EA_NEWTEST);
-                ddlServerToUpdatePackeges.Items.Add(EA_SRCTEST);
+                ddlServerToUpdatePackages.BeginUpdate();
+                ddlServerToUpdatePackages.Items.Clear();
+                ddlServerToUpdatePackages.Items.Add(EA_NEWPRODUCTION);
+                ddlServerToUpdatePackages.Items.Add(EA_FLETEST);
+                ddlServerToUpdatePackages.Items.Add(EA_NEWTEST);
+                ddlServerToUpdatePackages.Items.Add(EA_SRCTEST);
                 int ix = 0;
                 if (m_OEMXml != null)
                 {
-                    ix = Math.Max(ddlServerToUpdatePackeges.Items.IndexOf(m_OEMXml.EASERVERURL), 0);
+                    ix = Math.Max(ddlServerToUpdatePackages.Items.IndexOf(m_OEMXml.EASERVERURL), 0);
                 }
                 // The stored server is selected, or the first one when it is not in the list; the
                 // handler is locked, so PackageUpdateServerWWWAddresse keeps EASERVERURL from the
                 // constructor until the user picks an entry.
-                ddlServerToUpdatePackeges.SelectedIndex = ix;
+                ddlServerToUpdatePackages.SelectedIndex = ix;
 
             }
             finally
             {
-                ddlServerToUpdatePackeges.EndUpdate();
+                ddlServerToUpdatePackages.EndUpdate();
                 m_EventLocked = false;
             }
 
@@ -124,7 +124,7 @@ namespace EARevitUpdater
                     server = EA_NEWPRODUCTION;
                     break;
             }
-            UpdateWorker.GetCommands().SofwareUpdateServerDomainName = server;
+            UpdateWorker.GetCommands().SoftwareUpdateServerDomainName = server;
         }
 
         /// <summary>
@@ -155,17 +155,17 @@ namespace EARevitUpdater
         {
             get
             {
-                string relaease = "Release";
+                string release = "Release";
                 string dev = "Developer";
-                if (m_OEMXml == null) return relaease;
+                if (m_OEMXml == null) return release;
                 if (m_OEMXml.SELECTSERVER == false)
                 {
                     if (m_OEMXml.ALSOUSEDEVELOPMENTPACKAGES) return dev;
-                    return relaease;
+                    return release;
                 }
                 m_OEMXml.ALSOUSEDEVELOPMENTPACKAGES = chkAlsoUsedDevelopmentPackages.Checked;
                 if (chkAlsoUsedDevelopmentPackages.Checked) return dev;
-                return relaease;
+                return release;
             }
         }
         
@@ -192,7 +192,7 @@ namespace EARevitUpdater
             lblUpdateStart.Text = earuTranslations.GetTranslations().GetMessage("2038E783-2165-4E01-B6E6-DFC03C991398", "Click on 'Update' to start the update now.\nIt usually takes less than 2 minutes.");
             lblSelectServer.Text = earuTranslations.GetTranslations().GetMessage("2038E783-2165-4E01-B6E6-DFC03C991399", "Select Server to Update:");
             cmdCleanClient.Text = earuTranslations.GetTranslations().GetMessage("2038E783-2165-4E01-B6E6-DFC03C991400", "Clean Clientdirectory");
-            cmdShowClentDirectory.Text = earuTranslations.GetTranslations().GetMessage("2038E783-2165-4E01-B6E6-DFC03C991401", "Show Clientdirectory");
+            cmdShowClientDirectory.Text = earuTranslations.GetTranslations().GetMessage("2038E783-2165-4E01-B6E6-DFC03C991401", "Show Clientdirectory");
             lblSelectPackageUpdateServer.Text = earuTranslations.GetTranslations().GetMessage("2038E783-2165-4E01-B6E6-DFC03C991459", "Select Server to Update Packages:");
             chkAlsoUsedDevelopmentPackages.Text = earuTranslations.GetTranslations().GetMessage("2038E783-2165-4E01-B6E6-DFC03C991460", "Also used Development Packages:");
             this.Text = earuTranslations.GetTranslations().GetMessage("2038E783-2165-4E01-B6E6-DFC03C991112", "MibeRio Elevatorarchitect for Autodesk® Revit®");
@@ -304,7 +304,7 @@ namespace EARevitUpdater
 
         }
 
-        private void cmdShowClentDirectory_Click(object sender, EventArgs e)
+        private void cmdShowClientDirectory_Click(object sender, EventArgs e)
         {
             if (!Directory.Exists(this.ClientPath))
             {
@@ -370,11 +370,11 @@ namespace EARevitUpdater
         /// index, including -1 when nothing is selected, falls back to the new production package
         /// server.
         /// </summary>
-        private void ddlServerToUpdatePackeges_SelectedIndexChanged(object sender, EventArgs e)
+        private void ddlServerToUpdatePackages_SelectedIndexChanged(object sender, EventArgs e)
         {
             if (m_EventLocked) return;
             string server;
-            switch (ddlServerToUpdatePackeges.SelectedIndex)
+            switch (ddlServerToUpdatePackages.SelectedIndex)
             {
                 case 0:
                     server = EA_NEWPRODUCTION;

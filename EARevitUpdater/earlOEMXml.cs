@@ -81,10 +81,10 @@ namespace EARevitUpdater
         public bool WriteXML(string fileName, out string error)
         {
             error = string.Empty;
-            earlOEMXml tempOEM = null;
+            earlOEMXml previousOEM = null;
             if (File.Exists(fileName))
             {
-                tempOEM = earlOEMXml.ReadXML(fileName, out error);
+                previousOEM = earlOEMXml.ReadXML(fileName, out error);
 
                 if (!RemoveReadOnly(fileName, out error))
                     return false;
@@ -119,11 +119,11 @@ namespace EARevitUpdater
             // when there was one that could, is written again and false is returned with the
             // write error, or else the read error; a write error alone is kept as it is.
             string readError;
-            earlOEMXml tempOEM1 = earlOEMXml.ReadXML(fileName, out readError);
-            if (tempOEM1 == null)
+            earlOEMXml writtenOEM = earlOEMXml.ReadXML(fileName, out readError);
+            if (writtenOEM == null)
             {
                 if (success) error = readError;
-                if (tempOEM != null) tempOEM.WriteXML(fileName, out readError);
+                if (previousOEM != null) previousOEM.WriteXML(fileName, out readError);
                 return false;
             }
 

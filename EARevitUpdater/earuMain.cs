@@ -33,7 +33,7 @@ namespace EARevitUpdater
         private Hashtable m_LoadedDynamicClassInstances;
         private Dictionary<string, Assembly> m_loadedAssemblies = new Dictionary<string, Assembly>();
         private string m_DownloadedMessageInfo = "Downloading latest version...";
-        private string m_ProgressMessae = "Downloading ({0} MB of {1} MB, {2}% complete)";
+        private string m_ProgressMessage = "Downloading ({0} MB of {1} MB, {2}% complete)";
         #region ' Constructors ' 
         public earuMain(int lcid)
         {
@@ -41,7 +41,7 @@ namespace EARevitUpdater
             earuTranslations.GetTranslations().DialogLcid = lcid;
             AppDomain.CurrentDomain.AssemblyResolve += CurrentDomain_AssemblyResolve;
             this.m_DownloadedMessageInfo = earuTranslations.GetTranslations().GetMessage("2038E783-2165-4E01-B6E6-DFC03C991392", "Downloading latest version...");
-            this.m_ProgressMessae = earuTranslations.GetTranslations().GetMessage("2038E783-2165-4E01-B6E6-DFC03C991381", "Downloading ({0} MB of {1} MB, {2}% complete)");
+            this.m_ProgressMessage = earuTranslations.GetTranslations().GetMessage("2038E783-2165-4E01-B6E6-DFC03C991381", "Downloading ({0} MB of {1} MB, {2}% complete)");
         }
         #endregion ' Constructors '
 
@@ -55,24 +55,24 @@ namespace EARevitUpdater
             }
             String myAssemblyPath = Directory.GetParent(Assembly.GetExecutingAssembly().Location).FullName + "\\";
 
-            string asmb1 = args.Name.Split(
+            string requestedName = args.Name.Split(
                 new string[] { "," }
                 , StringSplitOptions.RemoveEmptyEntries
                 )[0];
 
             // Search in current AppDomain, if found, returns
-            foreach (Assembly asmbly in AppDomain.CurrentDomain.GetAssemblies())
+            foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
             {
-                AssemblyName name = asmbly.GetName();
-                if (name.FullName.Substring(0, name.FullName.IndexOf(",")) == asmb1)
+                AssemblyName name = assembly.GetName();
+                if (name.FullName.Substring(0, name.FullName.IndexOf(",")) == requestedName)
                 {
-                    return asmbly;
+                    return assembly;
                 }
             }
 
             try
             {
-                srcPath = Path.Combine(myAssemblyPath, asmb1 + ".dll");
+                srcPath = Path.Combine(myAssemblyPath, requestedName + ".dll");
                 if (File.Exists(srcPath))
                 {
                     return Assembly.LoadFrom(srcPath);
@@ -134,7 +134,7 @@ namespace EARevitUpdater
                 FileInfo checkDllFileInfo = new FileInfo(binPath);
                 if (checkDllFileInfo.Exists)
                 {
-                    string version = GetVersionOffDll(binPath) + ";" + m_OSBit;
+                    string version = GetVersionOfDll(binPath) + ";" + m_OSBit;
                     CheckDllVersion(version, true);
                 }
                 else
@@ -187,7 +187,7 @@ namespace EARevitUpdater
                 FileInfo checkDllFileInfo = new FileInfo(binPath);
                 if (checkDllFileInfo.Exists)
                 {
-                    string version = GetVersionOffDll(binPath) + ";" + m_OSBit;
+                    string version = GetVersionOfDll(binPath) + ";" + m_OSBit;
                     CheckDllVersion(version, false);
                 }
                 else
@@ -257,8 +257,8 @@ namespace EARevitUpdater
                 this.m_OSBit = "64bit";
 
                 // Download Path
-                string binFilePath;
-                String binPath = FileHelper.GetBinPathFullName(out binFilePath);
+                string error;
+                String binPath = FileHelper.GetBinPathFullName(out error);
                 this.m_DownloadPath = Path.GetFullPath(Path.Combine(binPath, "..\\"));
 
                 checkDllFileName = this.CheckDelegateDllFileName;
@@ -289,7 +289,7 @@ namespace EARevitUpdater
         {
             get
             {
-                string revitVersion = (m_RevitVersion);
+                string revitVersion = m_RevitVersion;
                 if (string.IsNullOrEmpty(revitVersion))
                 {
                     revitVersion = "2020";
@@ -377,14 +377,14 @@ namespace EARevitUpdater
         {
             UpdateWorker.GetCommands().WriteLog(string.Format("earuMain.GetCheckDelegateDllFileName started"));
 
-            string binFilePath;
+            string error;
             string delegateDllPath = string.Empty;
             if (m_OEMXml == null) { return delegateDllPath; }
 
-            String binPath = FileHelper.GetBinPathFullName(out binFilePath);
-            if (!string.IsNullOrEmpty(binFilePath))
+            String binPath = FileHelper.GetBinPathFullName(out error);
+            if (!string.IsNullOrEmpty(error))
             {
-                UpdateWorker.GetCommands().WriteLog(string.Format("earuMain.CheckDelegateDllFileName GetBinPathFullName: {0} ", binFilePath));
+                UpdateWorker.GetCommands().WriteLog(string.Format("earuMain.CheckDelegateDllFileName GetBinPathFullName: {0} ", error));
             }
             if (!string.IsNullOrEmpty(binPath))
             {
@@ -436,11 +436,11 @@ namespace EARevitUpdater
                 }
 
                 // PackageUpdater Check path
-                string binFileName;
-                string updaterPath = Path.Combine(FileHelper.GetBinPathFullName(out binFileName), PACKAGEUPDATERNAME + ".dll");
-                if (!string.IsNullOrEmpty(binFileName))
+                string error;
+                string updaterPath = Path.Combine(FileHelper.GetBinPathFullName(out error), PACKAGEUPDATERNAME + ".dll");
+                if (!string.IsNullOrEmpty(error))
                 {
-                    UpdateWorker.GetCommands().WriteLog(string.Format("earuMain.UpdatePackages GetBinPathFullName Error: {0} ", binFileName));
+                    UpdateWorker.GetCommands().WriteLog(string.Format("earuMain.UpdatePackages GetBinPathFullName Error: {0} ", error));
                 }
                 if (!File.Exists(updaterPath))
                 {
@@ -465,15 +465,15 @@ namespace EARevitUpdater
         #endregion '' UpdatePackages '
 
 
-        #region ' GetVersionOffDll '
-        private string GetVersionOffDll(string checkDllFileName)
+        #region ' GetVersionOfDll '
+        private string GetVersionOfDll(string checkDllFileName)
         {
             try
             {
                 if (!File.Exists(checkDllFileName)) { return "00_00_0000"; }
-                AssemblyName ass = AssemblyName.GetAssemblyName(checkDllFileName);
-                if (ass == null) { return "00_00_0000"; }
-                Version version = ass.Version;
+                AssemblyName assemblyName = AssemblyName.GetAssemblyName(checkDllFileName);
+                if (assemblyName == null) { return "00_00_0000"; }
+                Version version = assemblyName.Version;
                 if (version == null) { return "00_00_0000"; }
 
                 return string.Format("{0:00}_{1:00}_{2:0000}", version.Major, version.Minor, version.Build);
@@ -484,7 +484,7 @@ namespace EARevitUpdater
             }
             return "00_00_0000";
         }
-        #endregion '' GetVersionOffDll '
+        #endregion '' GetVersionOfDll '
 
 
         #region ' CheckDllVersion '
@@ -519,8 +519,8 @@ namespace EARevitUpdater
             }
             catch (System.Net.WebException webEx)
             {
-                System.Net.HttpWebResponse hresp = webEx.Response as System.Net.HttpWebResponse;
-                if (hresp != null && hresp.StatusCode == System.Net.HttpStatusCode.ProxyAuthenticationRequired && counter < 2)
+                System.Net.HttpWebResponse response = webEx.Response as System.Net.HttpWebResponse;
+                if (response != null && response.StatusCode == System.Net.HttpStatusCode.ProxyAuthenticationRequired && counter < 2)
                 {
                     uw.InitializeProxy(m_OEMKey
                                         , earuTranslations.GetTranslations().DialogLcid
@@ -632,7 +632,6 @@ namespace EARevitUpdater
             UpdateWorker.GetCommands().WriteLog(string.Format("earuMain.DownloadFiles started"));
 
             long binFileSize = 0;           long fileSizeEAA = 0;
-            long binTotalFileSize = 0;      long totalEAAFileSize = 0;
             double totalFileSize = 0;
             string uploadedFullName;        string uploadedFullNameEAA = string.Empty;
             bool success = false;
@@ -672,7 +671,7 @@ namespace EARevitUpdater
                     if (success)
                     {
                         WaitProgress(100, string.Format(
-                            m_ProgressMessae,
+                            m_ProgressMessage,
                             GetFileSizeMb(totalFileSize), // MB
                             GetFileSizeMb(totalFileSize), // MB
                             100
@@ -698,7 +697,7 @@ namespace EARevitUpdater
         #endregion '' GetFileSizeMb '
 
         #region ' DownloadBinFileSize '
-        private long DownloadFileSizeWithLog(string productVersion, out string uploadededFullName, int counter = 0)
+        private long DownloadFileSizeWithLog(string productVersion, out string uploadedFullName, int counter = 0)
         {
             UpdateWorker.GetCommands().WriteLog(string.Format("earuMain.DownloadFileSizeWithLog started. PV = {0}, bit = {1}, type = {2}, Infos = {3}",
                 productVersion
@@ -706,7 +705,7 @@ namespace EARevitUpdater
                 , m_OEMXml.INSTALLTYPE
                 , string.Join(", ", Infos)));
 
-            uploadededFullName = string.Empty;
+            uploadedFullName = string.Empty;
             long retval = 0;
             try
             {
@@ -714,8 +713,8 @@ namespace EARevitUpdater
                 retval = UpdateWorker.GetCommands().UpdateManager.DownloadFileSizeWithLog(productVersion,
                                                                                m_OSBit,
                                                                                m_OEMXml.INSTALLTYPE,
-                                                                               Infos, out uploadededFullName, out fileHeader);
-                if (retval == 0 || string.IsNullOrEmpty(uploadededFullName))
+                                                                               Infos, out uploadedFullName, out fileHeader);
+                if (retval == 0 || string.IsNullOrEmpty(uploadedFullName))
                 {
                     UpdateWorker.GetCommands().WriteLog("earuMain.DownloadFile Error: fileSize == 0; " + fileHeader);
                     retval = 0;
@@ -724,8 +723,8 @@ namespace EARevitUpdater
             }
             catch (System.Net.WebException webEx)
             {
-                System.Net.HttpWebResponse hresp = webEx.Response as System.Net.HttpWebResponse;
-                if (hresp != null && hresp.StatusCode == System.Net.HttpStatusCode.ProxyAuthenticationRequired && counter < 2)
+                System.Net.HttpWebResponse response = webEx.Response as System.Net.HttpWebResponse;
+                if (response != null && response.StatusCode == System.Net.HttpStatusCode.ProxyAuthenticationRequired && counter < 2)
                 {
                     UpdateWorker.GetCommands().InitializeProxy(m_OEMKey
                                         , earuTranslations.GetTranslations().DialogLcid
@@ -733,7 +732,7 @@ namespace EARevitUpdater
                                         , counter > 0
                                         );
                     counter++;
-                    return DownloadFileSizeWithLog(productVersion, out uploadededFullName, counter);
+                    return DownloadFileSizeWithLog(productVersion, out uploadedFullName, counter);
                 }
                 UpdateWorker.GetCommands().WriteLog(string.Format("earuMain.DownloadFileSizeWithLog WebException: {0} ", webEx.Message));
                 return 0;
@@ -748,7 +747,7 @@ namespace EARevitUpdater
 
 
         #region ' DownloadFile '
-        private bool DownloadFile(double totalFileSize, double startFileSize, long fileSize, string uploadededFullName, int counter = 0)
+        private bool DownloadFile(double totalFileSize, double startFileSize, long fileSize, string uploadedFullName, int counter = 0)
         {
             UpdateWorker.GetCommands().WriteLog(string.Format("earuMain.DownloadFile started"));
 
@@ -769,7 +768,7 @@ namespace EARevitUpdater
                     }
                     string binFile;
                     string message;
-                    if (UpdateWorker.GetCommands().UpdateManager.DownloadFile(uploadededFullName, last_byte, out binFile, out message) != UpdateManager.umResult.Success)
+                    if (UpdateWorker.GetCommands().UpdateManager.DownloadFile(uploadedFullName, last_byte, out binFile, out message) != UpdateManager.umResult.Success)
                     {
                         UpdateWorker.GetCommands().WriteLog("earuMain.DownloadFile Error: " + message);
                         return false;
@@ -792,7 +791,7 @@ namespace EARevitUpdater
                     progressValue = (int)(maxProgressValue * (startFileSize + last_byte) / totalFileSize);
 
                     downloadedFileSize = GetFileSizeMb(startFileSize) + GetFileSizeMb(last_byte);
-                    WaitProgress(progressValue, string.Format(m_ProgressMessae, 
+                    WaitProgress(progressValue, string.Format(m_ProgressMessage, 
                         downloadedFileSize, // MB
                         totalFileSizeInMb, // MB
                         progressValue
@@ -809,8 +808,8 @@ namespace EARevitUpdater
             }
             catch (System.Net.WebException webEx)
             {
-                System.Net.HttpWebResponse hresp = webEx.Response as System.Net.HttpWebResponse;
-                if (hresp != null && hresp.StatusCode == System.Net.HttpStatusCode.ProxyAuthenticationRequired && counter < 2)
+                System.Net.HttpWebResponse response = webEx.Response as System.Net.HttpWebResponse;
+                if (response != null && response.StatusCode == System.Net.HttpStatusCode.ProxyAuthenticationRequired && counter < 2)
                 {
                     UpdateWorker.GetCommands().InitializeProxy(m_OEMKey
                                         , earuTranslations.GetTranslations().DialogLcid
@@ -818,7 +817,7 @@ namespace EARevitUpdater
                                         , counter > 0
                                         );
                     counter++;
-                    return DownloadFile(totalFileSize, startFileSize, fileSize, uploadededFullName, counter);
+                    return DownloadFile(totalFileSize, startFileSize, fileSize, uploadedFullName, counter);
                 }
                 UpdateWorker.GetCommands().WriteLog(string.Format("earuMain.DownloadFile Exception: {0} ", webEx.Message));
                 return false;
@@ -849,19 +848,19 @@ namespace EARevitUpdater
         private void InitializeOEMSettingsXML()
         {
             m_OEMSettingsXml = new earuOEMSettingsXml();
-            string binFilePath;
-            m_OEMSettingsFullFileName = m_OEMSettingsXml.GetOEMSettingsFullFileName(m_OEMKey, out binFilePath);
-            if (!string.IsNullOrEmpty(binFilePath))
+            string error;
+            m_OEMSettingsFullFileName = m_OEMSettingsXml.GetOEMSettingsFullFileName(m_OEMKey, out error);
+            if (!string.IsNullOrEmpty(error))
             {
-                UpdateWorker.GetCommands().WriteLog(string.Format("earuMain.InitializeOEMSettingsXML GetOEMSettingsFullFileName Error: {0} ", binFilePath));
+                UpdateWorker.GetCommands().WriteLog(string.Format("earuMain.InitializeOEMSettingsXML GetOEMSettingsFullFileName Error: {0} ", error));
             }
 
             if (File.Exists(m_OEMSettingsFullFileName))
             {
-                m_OEMSettingsXml = earuOEMSettingsXml.ReadXML(m_OEMSettingsFullFileName, out binFilePath);
-                if (!string.IsNullOrEmpty(binFilePath))
+                m_OEMSettingsXml = earuOEMSettingsXml.ReadXML(m_OEMSettingsFullFileName, out error);
+                if (!string.IsNullOrEmpty(error))
                 {
-                    UpdateWorker.GetCommands().WriteLog(string.Format("earuMain.InitializeOEMSettingsXML ReadXML Error: {0} ", binFilePath));
+                    UpdateWorker.GetCommands().WriteLog(string.Format("earuMain.InitializeOEMSettingsXML ReadXML Error: {0} ", error));
                 }
             }
         }
@@ -878,11 +877,11 @@ namespace EARevitUpdater
             {
                 m_OEMSettingsXml.OEMLASTUPDATEPERIODE = "10080";   // 1440 - One day; 10080 - One week
             }
-            string binFilePath;
-            m_OEMSettingsXml.WriteXML(m_OEMSettingsFullFileName, out binFilePath);
-            if (!string.IsNullOrEmpty(binFilePath))
+            string error;
+            m_OEMSettingsXml.WriteXML(m_OEMSettingsFullFileName, out error);
+            if (!string.IsNullOrEmpty(error))
             {
-                UpdateWorker.GetCommands().WriteLog(string.Format("earuMain.ChangeLastUpdate WriteXML Error: {0} ", binFilePath));
+                UpdateWorker.GetCommands().WriteLog(string.Format("earuMain.ChangeLastUpdate WriteXML Error: {0} ", error));
             }
         }
         #endregion '' ChangeLastUpdate '
@@ -894,33 +893,32 @@ namespace EARevitUpdater
             {
                 UpdateWorker.GetCommands().WriteLog(string.Format("earuMain.InitializeOEMXML started"));
                 m_OEMXml = new earlOEMXml();
-                string binFilePath;
-                string oemXmlPath = m_OEMXml.GetFullOEMXMLPath(m_OEMKey, out binFilePath);
-                if (!string.IsNullOrEmpty(binFilePath))
+                string error;
+                string oemXmlPath = m_OEMXml.GetFullOEMXMLPath(m_OEMKey, out error);
+                if (!string.IsNullOrEmpty(error))
                 {
-                    UpdateWorker.GetCommands().WriteLog(string.Format("earuMain.InitializeOEMXML GetFullOEMXMLPath Error: {0} ", binFilePath));
+                    UpdateWorker.GetCommands().WriteLog(string.Format("earuMain.InitializeOEMXML GetFullOEMXMLPath Error: {0} ", error));
                 }
 
-                bool result = false;
                 if (File.Exists(oemXmlPath))
                 {
-                    m_OEMXml = earlOEMXml.ReadXML(oemXmlPath, out binFilePath);
-                    if (!string.IsNullOrEmpty(binFilePath))
+                    m_OEMXml = earlOEMXml.ReadXML(oemXmlPath, out error);
+                    if (!string.IsNullOrEmpty(error))
                     {
-                        UpdateWorker.GetCommands().WriteLog(string.Format("earuMain.InitializeOEMXML ReadXML Error: {0} ", binFilePath));
+                        UpdateWorker.GetCommands().WriteLog(string.Format("earuMain.InitializeOEMXML ReadXML Error: {0} ", error));
                     }
 
                     if (m_OEMXml == null)
                     {
                         UpdateWorker.GetCommands().WriteLog(string.Format("earuMain.InitializeOEMXML Error: OEMXml is null"), true);
                         m_OEMXml = new earlOEMXml();
-                        return result;
+                        return false;
                     }
                 }
                 else
                 {
                     UpdateWorker.GetCommands().WriteLog(string.Format("earuMain.InitializeOEMXML Error: OEMXml is not exists"), true);
-                    return result;
+                    return false;
                 }
 
                 return true;
@@ -963,7 +961,7 @@ namespace EARevitUpdater
                 m_Progress.BringToFront();
 
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 CloseProgress();
             }
@@ -988,7 +986,7 @@ namespace EARevitUpdater
                 m_Progress.SetDialogProgressInfo(message, viewLogFile);
                 m_Progress.ShowDialog();
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 CloseProgress();
             }
@@ -1040,13 +1038,13 @@ namespace EARevitUpdater
         #endregion '' CloseProgress '
 
         #region ' WaitProgress '
-        private void WaitProgress(int value, string m)
+        private void WaitProgress(int value, string message)
         {
             try
             {
                 if (m_Progress != null && !m_Progress.IsDisposed)
                 {
-                    m_Progress.SetProgressValue(value, m);
+                    m_Progress.SetProgressValue(value, message);
                 }
             }
             catch { }
@@ -1083,11 +1081,11 @@ namespace EARevitUpdater
         {
             UpdateWorker.GetCommands().WriteLog(string.Format("earuMain.StartUpdater started"));
 
-            string binFileName;
+            string error;
             string typeName = "MibeRio.XT.Windows.EA.Server.Connection.xtwescUpdateManage";
             string classKey = DynamicClassInstanceKey(PACKAGEUPDATERNAME, typeName);
 
-            Object myClass = null;
+            Object packageUpdater = null;
             try
             {
                 if (m_LoadedDynamicClassInstances == null)
@@ -1101,16 +1099,16 @@ namespace EARevitUpdater
                 }
                 if (m_LoadedDynamicClassInstances.ContainsKey(classKey))
                 {
-                    myClass = m_LoadedDynamicClassInstances[classKey];
+                    packageUpdater = m_LoadedDynamicClassInstances[classKey];
                 }
                 else
                 {
-                    string searchDirectoryFullName = FileHelper.GetBinPathFullName(out binFileName);
-                    if (!string.IsNullOrEmpty(binFileName)) { UpdateWorker.GetCommands().WriteLog(string.Format("earuMain.StartUpdater: GetBinPathFullName Error: {0} ", binFileName)); }
-                    myClass = GetExternalObject(searchDirectoryFullName, PACKAGEUPDATERNAME, typeName, null);
+                    string searchDirectoryFullName = FileHelper.GetBinPathFullName(out error);
+                    if (!string.IsNullOrEmpty(error)) { UpdateWorker.GetCommands().WriteLog(string.Format("earuMain.StartUpdater: GetBinPathFullName Error: {0} ", error)); }
+                    packageUpdater = GetExternalObject(searchDirectoryFullName, PACKAGEUPDATERNAME, typeName, null);
                 }
 
-                if (myClass == null)
+                if (packageUpdater == null)
                 {
                     UpdateWorker.GetCommands().WriteLog(string.Format("earuMain.StartUpdater Error2: '{0}' Instance is not found", classKey), true);
                     return false;
@@ -1118,7 +1116,7 @@ namespace EARevitUpdater
 
                 if (!m_LoadedDynamicClassInstances.ContainsKey(classKey))
                 {
-                    m_LoadedDynamicClassInstances.Add(classKey, myClass);
+                    m_LoadedDynamicClassInstances.Add(classKey, packageUpdater);
                 }
 
                 if (string.IsNullOrEmpty(m_PackageUpdateDomainName))
@@ -1134,7 +1132,7 @@ namespace EARevitUpdater
                 if (withStartUI)
                 {
                     UpdateWorker.GetCommands().WriteLog(string.Format("earuMain.StartUpdater DownloadPackages started"));
-                    myClass.GetType().InvokeMember("DownloadPackages", BindingFlags.InvokeMethod, null, myClass, new Object[]
+                    packageUpdater.GetType().InvokeMember("DownloadPackages", BindingFlags.InvokeMethod, null, packageUpdater, new Object[]
                                        { m_OEMXml.OEMKey
                                     , m_Status
                                     , m_ExecuteDelegate
@@ -1145,7 +1143,7 @@ namespace EARevitUpdater
                 else
                 {
                     UpdateWorker.GetCommands().WriteLog(string.Format("earuMain.StartUpdater DownloadPackagesSynchron started"));
-                    myClass.GetType().InvokeMember("DownloadPackagesSynchron", BindingFlags.InvokeMethod, null, myClass, new Object[]
+                    packageUpdater.GetType().InvokeMember("DownloadPackagesSynchron", BindingFlags.InvokeMethod, null, packageUpdater, new Object[]
                                        { m_OEMXml.OEMKey
                                     , m_Status
                                     , m_RevitVersion
@@ -1176,14 +1174,14 @@ namespace EARevitUpdater
         #region ' LoadDependencies '
         private void LoadDependencies(string searchDirectoryFullName, Assembly assembly)
         {
-            foreach (AssemblyName anRefer in assembly.GetReferencedAssemblies())
+            foreach (AssemblyName reference in assembly.GetReferencedAssemblies())
             {
-                    if (anRefer.Name == "RevitAPIUI" || anRefer.Name == "RevitAPI") continue;
-                    Assembly asm = LoadAssembly(searchDirectoryFullName, anRefer.Name, true, anRefer.Version);
+                    if (reference.Name == "RevitAPIUI" || reference.Name == "RevitAPI") continue;
+                    Assembly asm = LoadAssembly(searchDirectoryFullName, reference.Name, true, reference.Version);
 
                     if (null != asm)
                     {
-                        LoadAssembly(searchDirectoryFullName, (anRefer.Name + ".XmlSerializers"), true, anRefer.Version);
+                        LoadAssembly(searchDirectoryFullName, reference.Name + ".XmlSerializers", true, reference.Version);
                     }
             }
         }
@@ -1386,7 +1384,7 @@ namespace EARevitUpdater
                 int result = (string.IsNullOrEmpty(pa) || string.Compare(pa, 0, "x86", 0, 3, true) == 0) ? 32 : 64;
                 return result.ToString();
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 return "";
             }

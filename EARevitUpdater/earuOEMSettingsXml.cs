@@ -131,13 +131,13 @@ namespace EARevitUpdater
         public bool WriteXML(string fileName, out string error)
         {
             error = string.Empty;
-            earuOEMSettingsXml earuoemSettingsXml = null;
+            earuOEMSettingsXml previousSettings = null;
             if (File.Exists(fileName))
             {
                 // Only a file that reads cleanly is kept to be written back; the error from this
                 // read is overwritten by RemoveReadOnly's result below.
-                earuoemSettingsXml = ReadXML(fileName, out error);
-                if (!string.IsNullOrEmpty(error)) earuoemSettingsXml = null;
+                previousSettings = ReadXML(fileName, out error);
+                if (!string.IsNullOrEmpty(error)) previousSettings = null;
                 if (!RemoveReadOnly(fileName, out error)) return false;
             }
 
@@ -172,8 +172,8 @@ namespace EARevitUpdater
             ReadXML(fileName, out readError);
             if (string.IsNullOrEmpty(readError)) return result;
             if (result) error = readError;
-            if (earuoemSettingsXml != null)
-                earuoemSettingsXml.WriteXML(fileName, out readError);
+            if (previousSettings != null)
+                previousSettings.WriteXML(fileName, out readError);
             return false;
         }
 

@@ -271,7 +271,7 @@ namespace EARevitUpdater
             this.MaximumSize = new System.Drawing.Size(725, 365);
             this.MinimumSize = new System.Drawing.Size(725, 365);
             this.Name = "frmSaveProxySettings";
-            this.Load += new System.EventHandler(this.UpdaterStart_Load);
+            this.Load += new System.EventHandler(this.frmSaveProxySettings_Load);
             this.Controls.SetChildIndex(this.pnlAllSelectControls, 0);
             this.Controls.SetChildIndex(this.pnlCommand, 0);
             this.pnlAllSelectControls.ResumeLayout(false);

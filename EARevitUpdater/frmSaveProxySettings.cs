@@ -31,7 +31,7 @@ namespace EARevitUpdater
             DialogResult = DialogResult.Cancel;
         }
 
-        private void UpdaterStart_Load(object sender, EventArgs e)
+        private void frmSaveProxySettings_Load(object sender, EventArgs e)
         {
             // Without user settings there is nothing to bind or save, so the dialog closes itself
             // at once as cancelled.
@@ -82,7 +82,7 @@ namespace EARevitUpdater
 
             cbSavePassword.DataBindings.Clear();
             cbSavePassword.DataBindings.Add("Text", m_VmProxySettings, "SavePasswordText");
-            // The checkbox has two bindings, its caption and its checked state; InititializeBindig
+            // The checkbox has two bindings, its caption and its checked state; WriteBindingValues
             // writes both back when the box changes.
             cbSavePassword.DataBindings.Add("Checked", m_VmProxySettings, "SavePassword");
 
@@ -137,7 +137,7 @@ namespace EARevitUpdater
             int.TryParse(txtProxyPort.Text, out iPort);
             if ((iPort > 0 && iPort <= System.Net.IPEndPoint.MaxPort) || string.IsNullOrEmpty(txtProxyPort.Text))
             {
-                InititializeBindig(txtProxyPort.DataBindings);
+                WriteBindingValues(txtProxyPort.DataBindings);
                 portErrorProvider.SetError(txtProxyPort, "");
             }
             else
@@ -153,9 +153,9 @@ namespace EARevitUpdater
         /// so nested calls keep the outer state. Write errors are swallowed so leaving a field
         /// never throws.
         /// </summary>
-        private void InititializeBindig(ControlBindingsCollection dataBindings)
+        private void WriteBindingValues(ControlBindingsCollection dataBindings)
         {
-            bool localIgnoreEventLock = m_EventLocked;
+            bool previousEventLocked = m_EventLocked;
             try
             {
                 m_EventLocked = true;
@@ -165,18 +165,18 @@ namespace EARevitUpdater
             catch { }
             finally
             {
-                m_EventLocked = localIgnoreEventLock;
+                m_EventLocked = previousEventLocked;
             }
         }
 
         private void txtProxyAddress_Leave(object sender, EventArgs e)
         {
-            InititializeBindig(txtProxyAddress.DataBindings);
+            WriteBindingValues(txtProxyAddress.DataBindings);
         }
 
         private void txtProxyUserName_Leave(object sender, EventArgs e)
         {
-            InititializeBindig(txtProxyUserName.DataBindings);
+            WriteBindingValues(txtProxyUserName.DataBindings);
         }
 
         /// <summary>
@@ -221,7 +221,7 @@ namespace EARevitUpdater
 
         private void cbSavePassword_CheckedChanged(object sender, EventArgs e)
         {
-            InititializeBindig(cbSavePassword.DataBindings);
+            WriteBindingValues(cbSavePassword.DataBindings);
         }
     }
 }
