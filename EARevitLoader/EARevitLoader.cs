@@ -142,9 +142,7 @@ namespace EARevitLoader
         private void LoadDependencies(string searchDirectoryFullName, Assembly assembly)
         {
 
-            AssemblyName[] list = assembly.GetReferencedAssemblies();
-
-            foreach (AssemblyName assemblyName in list)
+            foreach (AssemblyName assemblyName in assembly.GetReferencedAssemblies())
             {
                 // The Revit API assemblies are skipped because the host has already loaded them.
                 if (assemblyName.Name == "RevitAPIUI") continue;
@@ -181,7 +179,7 @@ namespace EARevitLoader
                 return null;
             }
 
-            string ansiPath = Path.GetFileNameWithoutExtension(assemblyFile.Name);
+            string requestedName = Path.GetFileNameWithoutExtension(assemblyFile.Name);
 
             // Before loading from file, an assembly with the same simple name (case-insensitive)
             // already in the AppDomain is reused. When a version is given, only an exact match
@@ -189,9 +187,9 @@ namespace EARevitLoader
             // are not added to m_loadedAssemblies.
             foreach (Assembly assembly in appDomain.GetAssemblies())
             {
-                string fullName = assembly.GetName().Name;
+                string name = assembly.GetName().Name;
                 if (version != null && version != assembly.GetName().Version) continue;
-                if (string.Compare(fullName, ansiPath, ignoreCase: true) == 0)
+                if (string.Compare(name, requestedName, ignoreCase: true) == 0)
                     return assembly;
             }
 
@@ -235,11 +233,9 @@ namespace EARevitLoader
             {
                 // The class name is matched ignoring case, and args choose the constructor.
                 // Exceptions thrown during construction are logged and turn into a null result.
-                object instance = externalAssembly.CreateInstance(className, true, BindingFlags.Instance |
+                return externalAssembly.CreateInstance(className, true, BindingFlags.Instance |
                     BindingFlags.Public | BindingFlags.Default | BindingFlags.IgnoreCase | BindingFlags.Static |
                     BindingFlags.CreateInstance, null, args, null, null);
-
-                return instance;
             }
             catch (Exception ex)
             {
@@ -254,9 +250,9 @@ namespace EARevitLoader
         /// </summary>
         public bool InstancesIsLoaded(string dllName)
         {
-            foreach (Assembly ass in AppDomain.CurrentDomain.GetAssemblies())
+            foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
             {
-                if (string.Compare(ass.GetName().Name, dllName, ignoreCase: true) == 0)
+                if (string.Compare(assembly.GetName().Name, dllName, ignoreCase: true) == 0)
                 {
                     return true;
                 }
@@ -320,12 +316,12 @@ namespace EARevitLoader
                 // thrown by the target of an invocation. (File not found)".
                 if (ex.InnerException != null)
                 {
-                    Exception ex1 = ex.InnerException;
-                    while (ex1.InnerException != null)
+                    Exception innermost = ex.InnerException;
+                    while (innermost.InnerException != null)
                     {
-                        ex1 = ex1.InnerException;
+                        innermost = innermost.InnerException;
                     }
-                    errorMessage = string.Format("{0} ({1})", errorMessage, ex1.Message);
+                    errorMessage = string.Format("{0} ({1})", errorMessage, innermost.Message);
                 }
 
                 WriteLog(string.Format("EARevitLoaderMain.ExecuteCommand: instance can not loaded Exception: {0} ", errorMessage), showMessage);
@@ -416,13 +412,11 @@ namespace EARevitLoader
             error = string.Empty;
             try
             {
-                earlOEMXml e;
                 using (StreamReader reader = new StreamReader(fileName, System.Text.Encoding.UTF8))
                 {
-                    XmlSerializer x = new XmlSerializer(typeof(earlOEMXml));
-                    e = (earlOEMXml)x.Deserialize(reader);
+                    XmlSerializer serializer = new XmlSerializer(typeof(earlOEMXml));
+                    return (earlOEMXml)serializer.Deserialize(reader);
                 }
-                return e;
             }
             catch (Exception ex)
             {
@@ -438,12 +432,12 @@ namespace EARevitLoader
             {
                 // Only the first space-separated word of the add-in name is used: "Foo Loader"
                 // gives "<bin>\Xml\FooOEM.xml".
-                string[] nameobj = name.Split(' ');
-                string revitVersionName = nameobj[0];
+                string[] nameParts = name.Split(' ');
+                string oemKey = nameParts[0];
                 string binPathFullName = FileHelper.GetBinPathFullName(out error);
-                string eaxml = Path.Combine(binPathFullName, "Xml");
-                eaxml = Path.Combine(eaxml, revitVersionName + "OEM.xml");
-                return eaxml;
+                string oemXmlPath = Path.Combine(binPathFullName, "Xml");
+                oemXmlPath = Path.Combine(oemXmlPath, oemKey + "OEM.xml");
+                return oemXmlPath;
             }
             catch (Exception ex)
             {
@@ -565,7 +559,7 @@ namespace EARevitLoader
 
             string revitVersion = commandData.Application.Application.VersionNumber;
 
-            EARevitLoaderMain dll = new EARevitLoaderMain(OEMXML);
+            EARevitLoaderMain mainRevitLoader = new EARevitLoaderMain(OEMXML);
 
             // The updater runs when the stored interval has passed or no package zip exists for
             // this OEM key. When OEMLASTUPDATE is missing or unparsable, LastUpdate is
@@ -576,12 +570,12 @@ namespace EARevitLoader
             {
                 // If the main assembly is already in the AppDomain, the updater is skipped and the
                 // command runs straight away, even when an update is due.
-                if (dll.InstancesIsLoaded(ASSEMBLYNAME) == false)
+                if (mainRevitLoader.InstancesIsLoaded(ASSEMBLYNAME) == false)
                 {
                     // Execute returns without running the command. The update-all command runs
                     // only when the updater invokes this delegate, and its isUpdated argument
                     // decides whether ChangeLastUpdate records the time.
-                    dll.StartUpdater(commandData.Application, new ExecuteBimCommandDelegate(ExecuteCommand), false);
+                    mainRevitLoader.StartUpdater(commandData.Application, new ExecuteBimCommandDelegate(ExecuteCommand), false);
                     return Result.Succeeded;
                 }
             }
@@ -675,7 +669,6 @@ namespace EARevitLoader
             {
                 WriteLog("earlUpdateCommand.InitializeOEMXML GetFullOEMXMLPath Error:" + error, showMessage: false);
             }
-            bool blnContinue = false;
             if (File.Exists(OEMXMLPATH))
             {
                 OEMXML = earlOEMXml.ReadXML(OEMXMLPATH, out error);
@@ -686,13 +679,13 @@ namespace EARevitLoader
                 if (OEMXML == null)
                 {
                     WriteLog("earlUpdateCommand.InitializeOEMXML Error: OEMXMLis null", true);
-                    return blnContinue;
+                    return false;
                 }
             }
             else
             {
                 WriteLog("earlUpdateCommand.InitializeOEMXML Error: OEMXml is not exists", true);
-                return blnContinue;
+                return false;
             }
 
 
@@ -721,10 +714,10 @@ namespace EARevitLoader
                 WriteLog("earlUpdateCommand.ExecuteCommand GetBinPathFullName Error:" + error, showMessage: false);
             }
 
-            EARevitLoaderMain dll = new EARevitLoaderMain();
+            EARevitLoaderMain mainRevitLoader = new EARevitLoaderMain();
             string className = "MibeRio.XT.EA.Revit.EaxDocumentUpdateAll";
             object[] commandArgs = { m_CommandData, m_Message, m_Elements };
-            dll.ExecuteCommand(entryDirectoryFullName, ASSEMBLYNAME, className, null, "EaExecute", commandArgs);
+            mainRevitLoader.ExecuteCommand(entryDirectoryFullName, ASSEMBLYNAME, className, null, "EaExecute", commandArgs);
         }
 
         private void WriteLog(string error, bool showMessage)
@@ -838,13 +831,11 @@ namespace EARevitLoader
 
             try
             {
-                earuOEMSettingsXml e;
                 using (StreamReader reader = new StreamReader(fileName, System.Text.Encoding.UTF8))
                 {
-                    XmlSerializer x = new XmlSerializer(typeof(earuOEMSettingsXml));
-                    e = (earuOEMSettingsXml)x.Deserialize(reader);
+                    XmlSerializer serializer = new XmlSerializer(typeof(earuOEMSettingsXml));
+                    return (earuOEMSettingsXml)serializer.Deserialize(reader);
                 }
-                return e;
             }
             catch (Exception ex)
             {
@@ -912,12 +903,12 @@ namespace EARevitLoader
                 // Passing false for append truncates the file, so the whole object is rewritten.
                 using (StreamWriter writer = new StreamWriter(fileName, false, System.Text.Encoding.UTF8))
                 {
-                    XmlSerializer x = new XmlSerializer(typeof(earuOEMSettingsXml));
+                    XmlSerializer serializer = new XmlSerializer(typeof(earuOEMSettingsXml));
                     XmlSerializerNamespaces ns = new XmlSerializerNamespaces();
                     // Mapping the empty prefix stops the serializer from adding xsi and xsd
                     // namespace declarations to the root.
                     ns.Add("", "");
-                    x.Serialize(writer, this, ns);
+                    serializer.Serialize(writer, this, ns);
                 }
                 returnValue = true;
             }

@@ -104,33 +104,33 @@ namespace EARevitLoader
 
             // Maps the Revit UI language to a Windows LCID for dialogs; any language not listed
             // falls back to 1033.
-            int language_id = 1033;
+            int languageId = 1033;
             switch (application.ControlledApplication.Language)
             {
                 case LanguageType.English_USA:
-                    language_id = 1033;
+                    languageId = 1033;
                     break;
                 case LanguageType.German:
-                    language_id = 1031;
+                    languageId = 1031;
                     break;
                 case LanguageType.Spanish:
-                    language_id = 1034;
+                    languageId = 1034;
                     break;
                 case LanguageType.French:
-                    language_id = 1036;
+                    languageId = 1036;
                     break;
                 case LanguageType.Dutch:
-                    language_id = 1043;
+                    languageId = 1043;
                     break;
                 case LanguageType.Russian:
-                    language_id = 1049;
+                    languageId = 1049;
                     break;
                 default:
-                    language_id = 1033;
+                    languageId = 1033;
                     break;
 
             }
-            earuTranslations.GetTranslations().DialogLcid = language_id;
+            earuTranslations.GetTranslations().DialogLcid = languageId;
 
             EAAppDirectory = System.IO.Directory.GetParent(System.Reflection.Assembly.GetAssembly(this.GetType()).Location).FullName + "\\";
             EAHelpPath = FileHelper.GetResourcePathFullName(out error);
@@ -221,7 +221,6 @@ namespace EARevitLoader
             //---------------End Tools Groupe - OEM
 
             //---------- Begin Update
-            EARevitLoaderMain mainLoader = new EARevitLoaderMain();
             // Dialog language is reset from the translation service's current LCID after the OEM
             // button caption is read, so only the first caption uses the Revit language mapping.
             int currentLcid = earuTranslations.GetTranslations().GetCurrentLcid();
@@ -264,9 +263,9 @@ namespace EARevitLoader
         {
             try
             {
-                if ((e.Document != null) && (e.Document.Equals(m_AciveDocument)))
+                if ((e.Document != null) && (e.Document.Equals(m_ActiveDocument)))
                 {
-                    m_AciveDocument = null;
+                    m_ActiveDocument = null;
                 }
             }
             catch (Exception ex)
@@ -275,7 +274,7 @@ namespace EARevitLoader
             }
 
         }
-        Autodesk.Revit.DB.Document m_AciveDocument;
+        Autodesk.Revit.DB.Document m_ActiveDocument;
         /// <summary>
         /// Only changes to the document of the active view refresh the button state; an exception
         /// in the compare is logged and the refresh still runs.
@@ -284,7 +283,7 @@ namespace EARevitLoader
         {
             try
             {
-                if (!e.GetDocument().Equals(m_AciveDocument))
+                if (!e.GetDocument().Equals(m_ActiveDocument))
                 {
                     return;
                 }
@@ -317,13 +316,13 @@ namespace EARevitLoader
             {
                 bool documentIsOpened = false;
                 // Reset so that a view without a document leaves no stale document behind.
-                m_AciveDocument = null;
+                m_ActiveDocument = null;
                 try
                 {
                     if (!documentIsOpened && (e.CurrentActiveView != null))
                     {
-                        m_AciveDocument = e.CurrentActiveView.Document;
-                        if (m_AciveDocument != null)
+                        m_ActiveDocument = e.CurrentActiveView.Document;
+                        if (m_ActiveDocument != null)
                         {
                             documentIsOpened = true;
                         }
@@ -371,7 +370,7 @@ namespace EARevitLoader
             {
                 return;
             }
-            bool hasElevators = this.HasElevators(m_AciveDocument);
+            bool hasElevators = this.HasElevators(m_ActiveDocument);
             IList<RibbonItem> oemAllItems = RibbonPanelOEM.GetItems();
             if(oemAllItems != null)
             {
@@ -453,13 +452,13 @@ namespace EARevitLoader
             Assembly[] assemblies = AppDomain.CurrentDomain.GetAssemblies();
             foreach (Assembly assembly in assemblies)
             {
-                AssemblyName assemblyNamemn = assembly.GetName();
+                AssemblyName assemblyName = assembly.GetName();
                 // Full names always hold a comma before the version part, so the text up to it is
                 // the simple name.
-                string sCurrentAssyemblyName = assemblyNamemn.FullName.Substring(0, assemblyNamemn.FullName.IndexOf(","));
-                if (sCurrentAssyemblyName == sAssemblyToLoad)
+                string sCurrentAssemblyName = assemblyName.FullName.Substring(0, assemblyName.FullName.IndexOf(","));
+                if (sCurrentAssemblyName == sAssemblyToLoad)
                 {
-                    return (assembly);
+                    return assembly;
                 }
             }
 

@@ -173,7 +173,6 @@ namespace EARevitLoader
             {
                 WriteLog("earlLoadOEMMainApplication.InitializeOEMXML GetFullOEMXMLPath Error:" + error, false);
             }
-            bool results = false;
             if (System.IO.File.Exists(OEMXMLPATH))
             {
                 OEMXML = earlOEMXml.ReadXML(OEMXMLPATH, out error);
@@ -184,12 +183,12 @@ namespace EARevitLoader
                 if (OEMXML == null)
                 {
                     WriteLog("earlLoadOEMMainApplication.InitializeOEMXML Error: OEMXml is null", true);
-                    return results;
+                    return false;
                 }
             }
             else {
                 WriteLog("earlLoadOEMMainApplication.InitializeOEMXML Error: OEMXml is not exists", true);
-                return results;
+                return false;
             }
 
             return true;
