@@ -71,33 +71,31 @@ namespace EAInstallRevit
         /// </summary>
         private Assembly CurrentDomain_AssemblyResolve(object sender, ResolveEventArgs args)
         {
-            string ext = "";
+            string dllPath = "";
             if (String.IsNullOrEmpty(args.Name)) return null;
             // args.Name is a display name such as "Lib, Version=..., Culture=..."; only the part
             // before the first comma is compared.
             string dynamicDllName = args.Name.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries)[0];
             //check zuerst current app domain
-            foreach (System.Reflection.Assembly asDyn in System.AppDomain.CurrentDomain.GetAssemblies())
+            foreach (System.Reflection.Assembly assembly in System.AppDomain.CurrentDomain.GetAssemblies())
             {
-                System.Reflection.AssemblyName assN = asDyn.GetName();
-                if (assN.FullName.Substring(0, assN.FullName.IndexOf(",")) == dynamicDllName) return asDyn;
+                System.Reflection.AssemblyName assemblyName = assembly.GetName();
+                if (assemblyName.FullName.Substring(0, assemblyName.FullName.IndexOf(",")) == dynamicDllName) return assembly;
             }
             try
             {
                 // EABinPath and EAAppDirectory are assigned in Initialize. Before that, an
                 // exception here is logged without a dialog and resolution falls through to null.
-                ext = System.IO.Path.Combine(EABinPath, dynamicDllName + ".dll");
-                if (System.IO.File.Exists(ext))
+                dllPath = System.IO.Path.Combine(EABinPath, dynamicDllName + ".dll");
+                if (System.IO.File.Exists(dllPath))
                 {
-                    Assembly assemblyLoadFrom = System.Reflection.Assembly.LoadFrom(ext);
-                    return assemblyLoadFrom;
+                    return System.Reflection.Assembly.LoadFrom(dllPath);
                 }
 
-                ext = System.IO.Path.Combine(EAAppDirectory, dynamicDllName + ".dll");
-                if (System.IO.File.Exists(ext))
+                dllPath = System.IO.Path.Combine(EAAppDirectory, dynamicDllName + ".dll");
+                if (System.IO.File.Exists(dllPath))
                 {
-                    Assembly assemblyLoadFrom = System.Reflection.Assembly.LoadFrom(ext);
-                    return assemblyLoadFrom;
+                    return System.Reflection.Assembly.LoadFrom(dllPath);
                 }
             }
             catch (System.Exception ex)
@@ -146,8 +144,8 @@ namespace EAInstallRevit
 
             // DialogLcid is set before any dialog or dynamic component is created; both the
             // updater constructor and the license component receive it.
-            int Lcid = EAUpdater.Core.earuTranslations.GetTranslations().GetCurrentLcid();
-            EAUpdater.Core.earuTranslations.GetTranslations().DialogLcid = Lcid;
+            int lcid = EAUpdater.Core.earuTranslations.GetTranslations().GetCurrentLcid();
+            EAUpdater.Core.earuTranslations.GetTranslations().DialogLcid = lcid;
 
             // /O selects which "<key>OEM.xml" is read; with no /O the name is just "OEM.xml".
             OEMXMLPATH = OEMXML.GetFullOEMXMLPath(ArgOValue, out error);
@@ -234,7 +232,7 @@ namespace EAInstallRevit
             {
                 WriteLog("eairInstallRevit.EARevitAddIn started", false);
 
-                List<RevitProduct> rps = RevitProductUtility.GetAllInstalledRevitProducts();
+                List<RevitProduct> revitProducts = RevitProductUtility.GetAllInstalledRevitProducts();
                 bool result = false;
                 bool revitFinished = false;
                 // ArgRValue is non-null here: it is initialised to empty and CheckArgs required it
@@ -243,7 +241,7 @@ namespace EAInstallRevit
                 // Only Revit 2013 products are handled. Install stops after the first product
                 // where the manifest is written. Uninstall never sets revitFinished, so it visits
                 // every 2013 product.
-                foreach (RevitProduct revit in rps)
+                foreach (RevitProduct revit in revitProducts)
                 {
                     if (revitFinished) break;
                     if (RevitVersion.Revit2013 == revit.Version && !revitFinished)
@@ -267,11 +265,11 @@ namespace EAInstallRevit
         /// <param name="revitVersion"></param>
         /// <param name="install"></param>
         /// <param name="result"></param>
-        /// <param name="revitAddInIstalled"></param>
+        /// <param name="revitAddInInstalled"></param>
         /// <returns>true or false</returns>
-        private bool EARevitAddIn(RevitProduct revitEAProduct, string revitVersion, bool install, bool result, out bool revitAddInIstalled)
+        private bool EARevitAddIn(RevitProduct revitEAProduct, string revitVersion, bool install, bool result, out bool revitAddInInstalled)
         {
-            revitAddInIstalled = false;
+            revitAddInInstalled = false;
             try
             {
                 EAAddInAssembly = System.Reflection.Assembly.GetExecutingAssembly().Location;
@@ -288,7 +286,7 @@ namespace EAInstallRevit
                 {
                     if (CreateEAAddIn(revitVersion))
                     {
-                        revitAddInIstalled = true;
+                        revitAddInInstalled = true;
                         result = true;
                     }
                 }
@@ -337,12 +335,12 @@ namespace EAInstallRevit
                 // becomes "...-000000002013". An /I shorter than 4 characters, or one that is not
                 // a valid GUID after the swap, throws and is logged with a dialog.
                 Guid addInId = new Guid(ArgIValue.Substring(0, ArgIValue.Length - 4) + version);
-                RevitAddInManifest m = new RevitAddInManifest();
-                RevitAddInApplication r = new RevitAddInApplication(ArgNValue + " " + version, EAAddInAssembly, addInId, ArgCValue, DP_VENDOR_ID);
-                r.VendorDescription = DP_VENDOR_DESC;
-                m.AddInApplications.Add(r);
+                RevitAddInManifest manifest = new RevitAddInManifest();
+                RevitAddInApplication addInApplication = new RevitAddInApplication(ArgNValue + " " + version, EAAddInAssembly, addInId, ArgCValue, DP_VENDOR_ID);
+                addInApplication.VendorDescription = DP_VENDOR_DESC;
+                manifest.AddInApplications.Add(addInApplication);
                 // SaveAs overwrites an existing manifest at that path.
-                m.SaveAs(EAAddInPath);
+                manifest.SaveAs(EAAddInPath);
                 return true;
             }
             catch (System.Exception ex)
@@ -360,7 +358,7 @@ namespace EAInstallRevit
         public bool AnalyzeArguments(string[] args)
         {
             string arg;
-            string arg1;
+            string prefix;
             try
             {
                 this.WriteLog("eairInstallRevit.AnalyzeArguments: started", false);
@@ -372,53 +370,53 @@ namespace EAInstallRevit
                     arg = argument.ToUpperInvariant().Trim();
                     if (arg.StartsWith("/R:"))
                     {
-                        arg1 = "/R:";
-                        ArgRValue = argument.Trim().Substring(arg1.Length);
+                        prefix = "/R:";
+                        ArgRValue = argument.Trim().Substring(prefix.Length);
                     }
                     else if (arg.StartsWith("/N:"))
                     {
-                        arg1 = "/N:";
-                        ArgNValue = argument.Trim().Substring(arg1.Length);
+                        prefix = "/N:";
+                        ArgNValue = argument.Trim().Substring(prefix.Length);
                     }
                     else if (arg.StartsWith("/A:"))
                     {
-                        arg1 = "/A:";
-                        ArgAValue = argument.Trim().Substring(arg1.Length);
+                        prefix = "/A:";
+                        ArgAValue = argument.Trim().Substring(prefix.Length);
                     }
                     else if (arg.StartsWith("/I:"))
                     {
-                        arg1 = "/I:";
-                        ArgIValue = argument.Trim().Substring(arg1.Length);
+                        prefix = "/I:";
+                        ArgIValue = argument.Trim().Substring(prefix.Length);
                     }
                     else if (arg.StartsWith("/C:"))
                     {
-                        arg1 = "/C:";
-                        ArgCValue = argument.Trim().Substring(arg1.Length);
+                        prefix = "/C:";
+                        ArgCValue = argument.Trim().Substring(prefix.Length);
                     }
                     else if (arg.StartsWith("/T:"))
                     {
-                        arg1 = "/T:";
-                        ArgTValue = argument.Trim().Substring(arg1.Length);
+                        prefix = "/T:";
+                        ArgTValue = argument.Trim().Substring(prefix.Length);
                     }
                     else if (arg.StartsWith("/O:"))
                     {
-                        arg1 = "/O:";
-                        ArgOValue = argument.Trim().Substring(arg1.Length);
+                        prefix = "/O:";
+                        ArgOValue = argument.Trim().Substring(prefix.Length);
                     }
                     else if (arg.StartsWith("/L:"))
                     {
-                        arg1 = "/L:";
-                        ArgLValue = argument.Trim().Substring(arg1.Length);
+                        prefix = "/L:";
+                        ArgLValue = argument.Trim().Substring(prefix.Length);
                     }
                     else if (arg.StartsWith("/U:"))
                     {
-                        arg1 = "/U:";
-                        ArgUValue = argument.Trim().Substring(arg1.Length);
+                        prefix = "/U:";
+                        ArgUValue = argument.Trim().Substring(prefix.Length);
                     }
                     else if (arg.StartsWith("/P:"))
                     {
-                        arg1 = "/P:";
-                        ArgPValue = argument.Trim().Substring(arg1.Length);
+                        prefix = "/P:";
+                        ArgPValue = argument.Trim().Substring(prefix.Length);
                     }
                 }
                 return true;
@@ -450,8 +448,8 @@ namespace EAInstallRevit
                 WriteLog("eairInstallRevit.StartUpdater started", false);
                 // The updater and the license are always driven with the 2018 version strings,
                 // whatever product the add-in was registered for.
-                string version = RV2018VERSION;
-                string addinrevit = "EA2018";
+                string revitVersion = RV2018VERSION;
+                string productVersion = "EA" + RV2018VERSION;
                 if (m_LoadedDynamicClassInstances == null) m_LoadedDynamicClassInstances = new Hashtable();
                 if (m_LoadedDynamicClassInstances == null)
                 {
@@ -462,25 +460,25 @@ namespace EAInstallRevit
                 // The updater assembly name comes from the OEM key, for example key "X" gives
                 // "EAXUpdater.dll" beside this executable. A missing OEMKey throws, and that is
                 // logged with a dialog.
-                string keyup = DynamicClassInstanceKey("EA" + OEMXML.OEMKey.Trim() + "Updater", "EARevitUpdater.earuMain");
-                if (m_LoadedDynamicClassInstances.ContainsKey(keyup)) dynamicClassInstance = m_LoadedDynamicClassInstances[keyup];
+                string classKey = DynamicClassInstanceKey("EA" + OEMXML.OEMKey.Trim() + "Updater", "EARevitUpdater.earuMain");
+                if (m_LoadedDynamicClassInstances.ContainsKey(classKey)) dynamicClassInstance = m_LoadedDynamicClassInstances[classKey];
                 else
                 {
-                    string upath = System.IO.Directory.GetParent(Assembly.GetExecutingAssembly().Location).FullName;
+                    string updaterDirectory = System.IO.Directory.GetParent(Assembly.GetExecutingAssembly().Location).FullName;
                     // The constructor receives the dialog LCID as its only argument.
-                    dynamicClassInstance = GetExternalObject(upath, "EA" + OEMXML.OEMKey.Trim() + "Updater", "EARevitUpdater.earuMain", new object[] { EAUpdater.Core.earuTranslations.GetTranslations().DialogLcid }, ".dll");
+                    dynamicClassInstance = GetExternalObject(updaterDirectory, "EA" + OEMXML.OEMKey.Trim() + "Updater", "EARevitUpdater.earuMain", new object[] { EAUpdater.Core.earuTranslations.GetTranslations().DialogLcid }, ".dll");
                 }
                 if (dynamicClassInstance == null)
                 {
                     WriteLog("eairInstallRevit.StartUpdater Error2: Instance is not found", true);
                     return false;
                 }
-                if (!m_LoadedDynamicClassInstances.ContainsKey(keyup)) m_LoadedDynamicClassInstances.Add(keyup, dynamicClassInstance);
+                if (!m_LoadedDynamicClassInstances.ContainsKey(classKey)) m_LoadedDynamicClassInstances.Add(classKey, dynamicClassInstance);
 
                 // The current AppDomain is passed to the updater along with the OEM key, install
                 // type, add-in tag and version.
                 dynamicClassInstance.GetType().InvokeMember("InitializeSynchron", BindingFlags.InvokeMethod, null, dynamicClassInstance,
-                    new object[] { OEMXML.OEMKey, OEMXML.INSTALLTYPE, addinrevit, AppDomain.CurrentDomain, version});
+                    new object[] { OEMXML.OEMKey, OEMXML.INSTALLTYPE, productVersion, AppDomain.CurrentDomain, revitVersion});
 
                 return true;
             }
@@ -577,39 +575,37 @@ namespace EAInstallRevit
         /// <param name="dllName"></param>
         /// <param name="className"></param>
         /// <returns></returns>
-        private object GetExternalObject(string searchDirectoryFullName, string dllName, string className, object[] args, string exstension)
+        private object GetExternalObject(string searchDirectoryFullName, string dllName, string className, object[] args, string extension)
         {
             WriteLog("eairInstallRevit.GetExternalObject started", false);
             System.Reflection.Assembly assemblyLoaded = null;
             if (string.IsNullOrEmpty(dllName) || string.IsNullOrEmpty(className)) return null;
             string fullFileName;
-            if (!CheckFileName(searchDirectoryFullName, dllName, exstension, out fullFileName)) return null;
+            if (!CheckFileName(searchDirectoryFullName, dllName, extension, out fullFileName)) return null;
             AppDomain currentDomain = AppDomain.CurrentDomain;
             string fileNameWithOutExtension = System.IO.Path.GetFileNameWithoutExtension(fullFileName);
             System.Reflection.Assembly[] assemblies = currentDomain.GetAssemblies();
             //try to find Assembly
             bool found = false;
-            string assemlyName;
-            foreach (System.Reflection.Assembly ass in assemblies)
+            string assemblyName;
+            foreach (System.Reflection.Assembly assembly in assemblies)
             {
-                assemlyName = ass.GetName().Name;
-                if (0 == string.Compare(assemlyName, fileNameWithOutExtension, true))
+                assemblyName = assembly.GetName().Name;
+                if (0 == string.Compare(assemblyName, fileNameWithOutExtension, true))
                 {
-                    assemblyLoaded = ass;
+                    assemblyLoaded = assembly;
                     found = true;
                     break;
                 }
             }
             try
             {
-                System.Security.Policy.Evidence evidence = currentDomain.Evidence;
                 // LoadFile loads the exact file without probing; its dependencies are then found
                 // through CurrentDomain_AssemblyResolve.
                 if (!found) assemblyLoaded = System.Reflection.Assembly.LoadFile(fullFileName);
                 // CreateInstance returns null when the type is not found; the callers treat null
                 // as failure.
-                object obj = assemblyLoaded.CreateInstance(className, true, System.Reflection.BindingFlags.IgnoreCase | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.CreateInstance, null, args, null, null);
-                return obj;
+                return assemblyLoaded.CreateInstance(className, true, System.Reflection.BindingFlags.IgnoreCase | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.CreateInstance, null, args, null, null);
             }
             catch (System.Exception ex)
             {
@@ -623,18 +619,18 @@ namespace EAInstallRevit
         /// joining. For example, "C:\bin\" and "Lic" with ".exe" give "C:\bin\Lic.exe". Empty
         /// arguments return false without logging.
         /// </summary>
-        private bool CheckFileName(string searshPath, string fileNameWithoutExtension, string extension, out string fileFullName)
+        private bool CheckFileName(string searchPath, string fileNameWithoutExtension, string extension, out string fileFullName)
         {
             this.WriteLog("eairInstallRevit.CheckFileName started", false);
             fileFullName = string.Empty;
             try
             {
-                if (string.IsNullOrEmpty(searshPath) || string.IsNullOrEmpty(fileNameWithoutExtension) || string.IsNullOrEmpty(extension)) return false;
+                if (string.IsNullOrEmpty(searchPath) || string.IsNullOrEmpty(fileNameWithoutExtension) || string.IsNullOrEmpty(extension)) return false;
                 char[] delimiter = { '\\' };
-                searshPath = searshPath.TrimEnd(delimiter);
+                searchPath = searchPath.TrimEnd(delimiter);
                 System.IO.FileInfo dllInfo;
                 string dllName = fileNameWithoutExtension.Trim(delimiter) + extension;
-                dllInfo = new System.IO.FileInfo(searshPath + "\\" + dllName);
+                dllInfo = new System.IO.FileInfo(searchPath + "\\" + dllName);
                 if (!dllInfo.Exists)
                 {
                     this.WriteLog(string.Format("eairInstallRevit.CheckFileName. Can't find file '{0}'.", dllInfo.FullName)  , true);
@@ -664,14 +660,14 @@ namespace EAInstallRevit
         }
         private void MultilineErrorMessageBox()
         {
-            EAUpdater.Core.MultilineMessageBox mmb = new EAUpdater.Core.MultilineMessageBox();
+            EAUpdater.Core.MultilineMessageBox messageBox = new EAUpdater.Core.MultilineMessageBox();
             string logText = EAUpdater.Core.FileHelper.GetEALogText();
             // The title is looked up by this fixed id, with "Error" as fallback text.
             string title = EAUpdater.Core.earuTranslations.GetTranslations().GetMessage(
                 "2038E783-2165-4E01-B6E6-DFC03C991241", "Error");
-            mmb.SetMessage(title, logText);
-            mmb.ShowDialog();
-            mmb.Dispose();
+            messageBox.SetMessage(title, logText);
+            messageBox.ShowDialog();
+            messageBox.Dispose();
         }
 
     }
