@@ -93,7 +93,7 @@ namespace EA.Tests
     }
 
     /// <summary>
-    /// Answers the dialogs that a job opens, one step after the other, as a user would: a WinForms
+    /// Answers the dialogs that a run opens, one step after the other, as a user would: a WinForms
     /// timer waits for an open form of the step's type whose button is enabled, fills it in and
     /// clicks that button.
     /// </summary>
@@ -132,7 +132,7 @@ namespace EA.Tests
             }
             if (DateTime.Now - m_LastAnswer > TimeSpan.FromSeconds(30))
             {
-                // A step that never comes: close what is open, so that the job ends and its test fails.
+                // A step that never comes: close what is open, so that the run ends and its test fails.
                 Answered.Add("timeout");
                 m_Steps.Clear();
                 Application.OpenForms.Cast<Form>().ToList().ForEach(form => form.Close());
